@@ -1,0 +1,42 @@
+using System;
+using ESRI.ArcGIS.Desktop.AddIns;
+
+namespace ArcMap10Connect.ConnectAddIn
+{
+    /// <summary>
+    ///     This is the Designer class for the ElevationTool.  It contains the user interface
+    ///     elements used in the Jallenex client websites.
+    /// </summary>
+    public class ElevationTool : Button, IToggleButton
+    {
+        // Name of this tool
+        public const string ToolName = "ElevationTool";
+
+        // Instance of the JallenexExtension class.
+        private readonly IJallenexExtension _extension;
+
+        public ElevationTool() { _extension = JallenexExtension.GetExtension(); }
+
+        protected override void OnClick()
+        {
+            // Run the button
+            try
+            {
+                // Set the default button to be selected
+                _extension.SetActiveButton<ElevationTool>(ToolName, ThisAddIn.IDs.ElevationTool);
+            }
+            catch (Exception e)
+            {
+                _extension.ProcessUnhandledException(e);
+            }
+        }
+
+        public bool Selected
+        {
+            get { return Checked; }
+            set { Checked = value; }
+        }
+
+        protected override void OnUpdate() { Enabled = _extension.ImageViewerInitialized; }
+    }
+}
