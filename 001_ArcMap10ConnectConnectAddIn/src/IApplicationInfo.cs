@@ -16,7 +16,7 @@ namespace ArcMap10Connect.ConnectAddIn
         /// Gets the Roaming Appdata path.
         /// </summary>
         /// <returns>The Roaming Appdata path.</returns>
-        string GetPictometryAppDataPath();
+        string GetJallenexAppDataPath();
 
         /// <summary>
         /// Gets the current product version for the internal ArcMap Connect installer.

@@ -109,7 +109,7 @@ namespace ArcMap10Connect.ConnectAddIn
 
         string NodeId { get; set; }
 
-        bool DisplayPictometryParcelLayer { get; set; }
+        bool DisplayJallenexParcelLayer { get; set; }
 
         string RememberMe { get; set; }
 

@@ -2,7 +2,7 @@ namespace ArcMap10Connect.ConnectAddIn
 {
     /// <summary>
     /// Defines the public properties that must be satisfied for a <see langword="toggle"/>
-    /// button to work with the PictometryExtension's button management.
+    /// button to work with the JallenexExtension's button management.
     /// </summary>
     public interface IToggleButton
     {

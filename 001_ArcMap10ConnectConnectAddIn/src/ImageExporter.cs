@@ -30,7 +30,7 @@ namespace ArcMap10Connect.ConnectAddIn
             // exports of one image share a single count.
             localImageName = localImageName.Replace(".psi", ".pxi");
             localImageName = localImageName.Replace(".pmi", ".pxi");
-            var pictometryExtension = PictometryExtension.GetExtension();
+            var pictometryExtension = JallenexExtension.GetExtension();
             // The folder is keyed on the first eight characters of the image name; a name shorter
             // than eight characters throws here, outside the try block.
             var imageFileDirectory = string.Format("{0}\\{1}-WHS", pictometryExtension.Settings.RoamingSettingsPath, imageName.Substring(0, 8));

@@ -12,12 +12,12 @@ namespace ArcMap10Connect.ConnectAddIn
         /// Passed with the add-in ID when this button is made the active one.
         /// </summary>
         public const string ToolName = "LocationTool";
-        private readonly IPictometryExtension _extension;
+        private readonly IJallenexExtension _extension;
 
         public LocationTool()
         {
             // Fetched once at construction; every click and update uses this instance.
-            _extension = PictometryExtension.GetExtension();
+            _extension = JallenexExtension.GetExtension();
         }
 
         protected override void OnClick()

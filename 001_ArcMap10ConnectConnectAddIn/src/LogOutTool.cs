@@ -7,12 +7,12 @@ namespace ArcMap10Connect.ConnectAddIn
     /// </remarks>
     public class LogOutTool : Button
     {
-        private readonly IPictometryExtension _extension;
+        private readonly IJallenexExtension _extension;
 
         public LogOutTool()
         {
             // Fetched once at construction and shared by click and update.
-            _extension = PictometryExtension.GetExtension();
+            _extension = JallenexExtension.GetExtension();
         }
 
         protected override void OnClick()

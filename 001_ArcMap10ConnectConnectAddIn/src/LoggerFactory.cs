@@ -49,7 +49,7 @@ namespace ArcMap10Connect.ConnectAddIn
             // message and its type follow on separate lines.
             FileTarget fileTarget = new FileTarget
             {
-                FileName = string.Format("{0}\\{1}", applicationInfo.GetPictometryAppDataPath(), filename),
+                FileName = string.Format("{0}\\{1}", applicationInfo.GetJallenexAppDataPath(), filename),
                 Layout = "[${level:uppercase=true}] [${longdate}] ${message}" +
                          "${onexception:inner=${newline}${exception:format=message}" +
                          "${newline}${exception:format=type}}"

@@ -9,7 +9,7 @@ namespace ArcMap10Connect.ConnectAddIn
 {
     public class MapSynchronizer : IMapSynchronizer
     {
-        private IPictometryExtension _extension = PictometryExtension.GetExtension();
+        private IJallenexExtension _extension = JallenexExtension.GetExtension();
         private ISpatialConverter _converter;
 
         internal ISpatialConverter Converter

@@ -13,13 +13,13 @@ namespace ArcMap10Connect.ConnectAddIn
         /// This class implements a button whose checked state can be set via code and whose
         /// disabled state is dependent on the state of the image viewer(s).
         /// </summary>
-        private readonly IPictometryExtension _extension;
+        private readonly IJallenexExtension _extension;
 
         public PanTool()
         {
             // The extension is fetched once at construction and reused by the click and update
             // handlers.
-            _extension = PictometryExtension.GetExtension();
+            _extension = JallenexExtension.GetExtension();
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace ArcMap10Connect.ConnectAddIn
         protected override void OnClick()
         {
             // Get the extension for the calling project.
-            IPictometryExtension pictExt = PictometryExtension.GetExtension();
+            IJallenexExtension pictExt = JallenexExtension.GetExtension();
 
             try
             {

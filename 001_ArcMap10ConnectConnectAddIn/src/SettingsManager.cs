@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ArcMap10Connect.ConnectAddIn.Properties;
-using ArcMap10Connect.Metrics;
-using ArcMap10Connect.UI.PortalView;
 using Microsoft.Win32;
 namespace ArcMap10Connect.ConnectAddIn
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ESRI.ArcGIS.Framework;
 using NLog;
-using Metrics;
 
 namespace ArcMap10Connect.ConnectAddIn
 {
@@ -157,7 +156,7 @@ namespace ArcMap10Connect.ConnectAddIn
                 }
                 catch (Exception e)
                 {
-                    PictometryExtension pe = PictometryExtension.GetExtension();
+                    IJallenexExtension pe = JallenexExtension.GetExtension();
                     pe.ProcessUnhandledException(e);
                 }
                 // Reached only after the exception has been reported. _windowUI is then not a

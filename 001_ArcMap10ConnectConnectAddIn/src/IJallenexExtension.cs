@@ -8,7 +8,7 @@ namespace ArcMap10Connect.ConnectAddIn
     /// <summary>
     /// An extension to be implemented by all GUI interfaces requesting the information contained in the extension.
     /// </summary>
-    public interface IPictometryExtension : IDisposable
+    public interface IJallenexExtension : IDisposable
     {
         #region Properties
 
@@ -144,7 +144,7 @@ namespace ArcMap10Connect.ConnectAddIn
         /// The Type parameter must implement IToggleButton.
         /// </para>
         /// </summary>
-        /// <example>PictometryExtension extension = PictometryExtension.GetExtension();
+        /// <example>JallenexExtension extension = JallenexExtension.GetExtension();
         /// extension.SetActiveButton&lt;LocationToolButton&gt;("ID_LOCATIONTOOL", "CoordTool");</example>
         /// <typeparam name="T">Button type implementing IToggleButton.</typeparam>
         /// <param name="name">ArcMap property name of the button.</param>

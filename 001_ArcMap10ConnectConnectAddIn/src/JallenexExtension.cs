@@ -15,7 +15,7 @@ using NLog;
 using ESRI.ArcGIS.Framework;
 
 namespace ArcMap10Connect.ConnectAddIn {
-  public partial class PictometryExtension : Extension, IPictometryExtension, IDisposable  {
+  public partial class JallenexExtension : Extension, IJallenexExtension, IDisposable  {
     #region Constants
 
     public const string StandardEndPoint = "index.php";
@@ -34,7 +34,7 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     #region Member Variables
     
-    private static IPictometryExtension _extension;
+    private static IJallenexExtension _extension;
     internal IDockableWindow _imageViewerDockableWindow;
     internal IImageViewerWindow _imageViewerWindow;
     private ISettingsManager _settingsManager;
@@ -182,22 +182,22 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     public event EventHandler RaiseViewShotPolyEvent;
 
-    public PictometryExtension() {
+    public JallenexExtension() {
       // The last instance built becomes the static instance returned by GetExtension.
       _extension = this;
       _termsAndConditions = new TermsAndConditions();
       _logger = LoggingConfiguration.GetLogger();
     }
 
-    internal static IPictometryExtension GetExtension() {
+    internal static IJallenexExtension GetExtension() {
       if (_extension == null) {
-        UID uid = new UIDClass {Value = ThisAddIn.IDs.PictometryExtension};
-        _extension = (PictometryExtension)ArcMap.Application.FindExtensionByCLSID(uid);
+        UID uid = new UIDClass {Value = ThisAddIn.IDs.JallenexExtension};
+        _extension = (JallenexExtension)ArcMap.Application.FindExtensionByCLSID(uid);
       }
       return _extension;
     }
 
-    internal static void SetTestExtension(IPictometryExtension testExtension) {
+    internal static void SetTestExtension(IJallenexExtension testExtension) {
       // A replaced instance is disposed before the new one takes its place.
       if(_extension != null) {
         _extension.Dispose();
@@ -624,7 +624,7 @@ namespace ArcMap10Connect.ConnectAddIn {
     public void LocationEvent(object sender, LocationEventArgs location) {
       try {
         Coord2D<double> latlng = location.Coordinates;
-        IPoint point = Converter.LatLongToMapPoint(latlng.Y, latlng.X, 0);
+        IPoint point = Converter.LatLongToMapPoint(latlng.Y, latlng.X, 0, null);
         Coord2D<int> mapPoint = Converter.MapPointToPixel(point);
         MarkLocationOnMap(mapPoint);
         SetApplicationStatusMessage(_strShotPolygon);
@@ -1278,7 +1278,7 @@ namespace ArcMap10Connect.ConnectAddIn {
     // Returns true when the unsupported layer message was already shown for the current version
     private bool SDCLayerNotSupportedProcess() {
       ApplicationInfo appInfo = new ApplicationInfo();
-      string appDataFolder = appInfo.GetPictometryAppDataPath();
+      string appDataFolder = appInfo.GetJallenexAppDataPath();
       string fileName = System.IO.Path.Combine(appDataFolder, "NAVSDCLayer.txt");
       // Get the current product version.
       string productVersion = appInfo.GetCurrentProductVersion();
