@@ -104,7 +104,21 @@ namespace ESRI.ArcGIS.Carto
     /// <summary>An element as the stand-in keeps it: its geometry. Activating it needs no work here.</summary>
     public abstract class ElementBase : IElement
     {
-        public IGeometry Geometry { get; set; }
+        private IGeometry _geometry;
+
+        /// <summary>A point is kept as a copy, so moving the given point later does not move the element.</summary>
+        public IGeometry Geometry
+        {
+            get { return _geometry; }
+            set
+            {
+                var point = value as IPoint;
+                var copy = point == null ? null : new PointClass { SpatialReference = point.SpatialReference, Z = point.Z };
+                if (copy != null)
+                    copy.PutCoords(point.X, point.Y);
+                _geometry = copy ?? value;
+            }
+        }
 
         public void Activate(IDisplay display)
         {

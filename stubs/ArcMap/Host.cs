@@ -120,7 +120,7 @@ namespace ArcMapHost
             _application = application;
             _addIn = addIn;
             Text = "ArcMap";
-            ClientSize = new Size(ArcMapApplication.ViewWidth + 400, ArcMapApplication.ViewHeight + 60);
+            ClientSize = new Size(ArcMapApplication.ViewWidth + 400, ArcMapApplication.ViewHeight + 100);
 
             _mapView.Size = new Size(ArcMapApplication.ViewWidth, ArcMapApplication.ViewHeight);
             _mapView.Dock = DockStyle.Left;
@@ -136,7 +136,7 @@ namespace ArcMapHost
             }
             Controls.Add(_mapView);
 
-            var toolbar = new ToolStrip();
+            var toolbar = new ToolStrip { LayoutStyle = ToolStripLayoutStyle.Flow };
             foreach (Command command in addIn.Commands)
             {
                 var item = new ToolStripButton(command.Caption);
