@@ -88,7 +88,7 @@ namespace ArcMapHost
     /// <summary>The map: its layers, its graphics and the view that shows them.</summary>
     public class Map : IMap, IActiveView, IGraphicsContainer, IActiveViewEvents_Event
     {
-        private readonly List<ILayer> _layers = new List<ILayer>();
+        internal readonly List<ILayer> Layers = new List<ILayer>();
         internal readonly List<IElement> Elements = new List<IElement>();
         private readonly ScreenDisplay _screenDisplay;
 
@@ -102,18 +102,18 @@ namespace ArcMapHost
         internal event Action Refreshed;
         public event IActiveViewEvents_SelectionChangedEventHandler SelectionChanged;
 
-        public int LayerCount { get { return _layers.Count; } }
+        public int LayerCount { get { return Layers.Count; } }
         public IGraphicsLayer BasicGraphicsLayer { get; private set; }
         public IScreenDisplay ScreenDisplay { get { return _screenDisplay; } }
 
         public ILayer get_Layer(int index)
         {
-            return _layers[index];
+            return Layers[index];
         }
 
         public void AddLayer(ILayer layer)
         {
-            _layers.Add(layer);
+            Layers.Add(layer);
             Refresh();
         }
 

@@ -10,8 +10,9 @@ namespace ArcMap10Connect.Tests
         [Fact]
         public void HostLoadsTheAddInAndStartsTheExtension()
         {
-            JallenexExtension extension = TestHost.Extension;
+            JallenexExtension extension = TestHost.Load();
             Assert.Same(TestHost.Application, AddInStartupObject.GetHook<IMxApplication>());
+            Assert.Same(extension, JallenexExtension.GetExtension());
             Assert.IsType<PictViewer>(TestHost.ViewerWindow.ImageViewer);
             Assert.Same(TestHost.ViewerWindow, extension.ImageViewerWindow);
 
@@ -20,11 +21,10 @@ namespace ArcMap10Connect.Tests
             Assert.Equal(3, extension.MetricsRecorder.GetCounter("ImageCount"));
 
             // The page's callbacks reach the extension, which answers the page.
-            using (var host = new HostViewer())
-            {
-                ((IScriptHandler)TestHost.ViewerWindow.ImageViewer).LoginPageInit();
-                Assert.Contains("SetLoginParams(,,)", host.Viewer.Calls);
-            }
+            var viewer = new RecordingViewer();
+            extension._imageViewerWindow = viewer;
+            ((IScriptHandler)TestHost.ViewerWindow.ImageViewer).LoginPageInit();
+            Assert.Contains("SetLoginParams(,,)", viewer.Calls);
         }
     }
 }

@@ -3,21 +3,21 @@ using System.IO;
 using ArcMap10Connect.ConnectAddIn;
 using ArcMapHost;
 using ESRI.ArcGIS.esriSystem;
+using ESRI.ArcGIS.Geometry;
 
 namespace ArcMap10Connect.Tests
 {
     /// <summary>
-    /// The add-in as the ArcMap stand-in loads it from its manifest, once for all tests. HOME is
-    /// the tests' own (tests.runsettings), so the add-in's files and registry keys stay there.
+    /// The ArcMap stand-in's one application, into which each test loads the add-in anew from its
+    /// manifest, as ArcMap loads it. HOME is the tests' own (tests.runsettings), so the add-in's
+    /// files and registry keys stay there.
     /// </summary>
     internal static class TestHost
     {
         public static readonly string AddInFolder = Path.GetDirectoryName(typeof(JallenexExtension).Assembly.Location);
         public static readonly string AppData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Jallenex");
         public static readonly ArcMapApplication Application;
-        public static readonly AddInLoader AddIn;
-        public static readonly JallenexExtension Extension;
-        public static readonly ViewerDockableWindow.AddinImpl ViewerWindow;
+        private static readonly IEnvelope InitialExtent;
 
         static TestHost()
         {
@@ -26,12 +26,29 @@ namespace ArcMap10Connect.Tests
             if (Directory.Exists(AppData))
                 Directory.Delete(AppData, true);
             Application = new ArcMapApplication();
-            AddIn = AddInLoader.Load(Application, AddInFolder);
-            Extension = (JallenexExtension)Application.FindExtensionByCLSID(new UIDClass { Value = ThisAddIn.IDs.JallenexExtension });
-            ViewerWindow = Command<ViewerDockableWindow.AddinImpl>(ThisAddIn.IDs.ViewerDockableWindow);
+            InitialExtent = Map.Extent;
         }
 
+        public static JallenexExtension Extension { get; private set; }
+        public static ViewerDockableWindow.AddinImpl ViewerWindow { get; private set; }
         public static Map Map => ((MxDocument)Application.Document).Map;
+
+        /// <summary>
+        /// Loads the add-in anew, after the last load's extension is disposed and the map is
+        /// cleared back to its first extent.
+        /// </summary>
+        public static JallenexExtension Load()
+        {
+            Extension?.Dispose();
+            Map.Elements.Clear();
+            Map.Layers.Clear();
+            Map.Extent = InitialExtent;
+            Map.ScreenDisplay.DisplayTransformation.Rotation = 0;
+            AddInLoader.Load(Application, AddInFolder);
+            Extension = (JallenexExtension)Application.FindExtensionByCLSID(new UIDClass { Value = ThisAddIn.IDs.JallenexExtension });
+            ViewerWindow = Command<ViewerDockableWindow.AddinImpl>(ThisAddIn.IDs.ViewerDockableWindow);
+            return Extension;
+        }
 
         public static T Command<T>(string id) where T : class => ESRI.ArcGIS.Desktop.AddIns.AddIn.FromID<T>(id);
 
@@ -39,7 +56,9 @@ namespace ArcMap10Connect.Tests
         public static SettingsManager NewSettings()
         {
             string folder = Path.Combine(Path.GetTempPath(), "arcmap10connect-tests", Guid.NewGuid().ToString("N"));
-            return new SettingsManager(new FolderEnvironment(folder), new LicenseInfoWrapper());
+            var settings = new SettingsManager(new FolderEnvironment(folder), new LicenseInfoWrapper());
+            settings.LoadSettingsFile();
+            return settings;
         }
 
         private class FolderEnvironment : IEnvironmentInfo
@@ -52,34 +71,23 @@ namespace ArcMap10Connect.Tests
     }
 
     /// <summary>
-    /// A new extension, not started, in place of the loaded one, with a recording viewer, the
-    /// host's viewer window and its own settings; disposing it puts the loaded one back.
+    /// The add-in loaded anew, its viewer page replaced by a recorder and its settings by
+    /// defaults of their own.
     /// </summary>
     internal sealed class FreshExtension : IDisposable
     {
-        // The settings come first: they make sure the host has loaded the add-in before the new
-        // extension takes the loaded one's place.
-        public readonly SettingsManager Settings = TestHost.NewSettings();
-        public readonly JallenexExtension Extension = new JallenexExtension();
+        public readonly JallenexExtension Extension = TestHost.Load();
         public readonly RecordingViewer Viewer = new RecordingViewer();
+        public readonly SettingsManager Settings = TestHost.NewSettings();
 
         public FreshExtension()
         {
             Extension._imageViewerWindow = Viewer;
-            Extension._imageViewerDockableWindow = TestHost.Application.GetDockableWindow(ThisAddIn.IDs.ViewerDockableWindow.ToUID());
             Extension.SetTestSettingsManager(Settings);
         }
 
-        public void Dispose() => JallenexExtension.SetTestExtension(TestHost.Extension);
-    }
-
-    /// <summary>The loaded extension's viewer page replaced by a recorder until disposed.</summary>
-    internal sealed class HostViewer : IDisposable
-    {
-        public readonly RecordingViewer Viewer = new RecordingViewer();
-
-        public HostViewer() => TestHost.Extension._imageViewerWindow = Viewer;
-
-        public void Dispose() => TestHost.Extension._imageViewerWindow = TestHost.ViewerWindow;
+        public void Dispose()
+        {
+        }
     }
 }
