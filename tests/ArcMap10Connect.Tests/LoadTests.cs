@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using ArcMap10Connect.ConnectAddIn;
 using ArcMap10Connect.ConnectAddIn.Internal;
+using ArcMapHost;
 using ESRI.ArcGIS.ArcMapUI;
 using Xunit;
 
@@ -25,6 +28,40 @@ namespace ArcMap10Connect.Tests
             extension._imageViewerWindow = viewer;
             ((IScriptHandler)TestHost.ViewerWindow.ImageViewer).LoginPageInit();
             Assert.Contains("SetLoginParams(,,)", viewer.Calls);
+        }
+
+        [Fact]
+        public void ClosingTheDocumentHidesTheViewerClearsTheMarkerAndStopsTheCoordTool()
+        {
+            var fresh = new FreshExtension();
+            JallenexExtension extension = fresh.Extension;
+            fresh.Settings.DisplayLocation = true;
+            extension.IsCoordToolActive = true;
+            extension.DisplayImageViewer();
+            extension.MarkLocationOnMap(new Coord2D<int> { X = 100, Y = 100 });
+            Assert.NotEmpty(TestHost.Map.Elements);
+
+            Assert.False(((MxDocument)TestHost.Application.Document).Close());
+            Assert.False(extension.ImageViewerDockableWindow.IsVisible());
+            Assert.Empty(TestHost.Map.Elements);
+            Assert.False(extension.IsCoordToolActive);
+        }
+
+        [Fact]
+        public void ShutdownStopsMetricsRecording()
+        {
+            JallenexExtension extension = TestHost.Load();
+            extension.Shutdown();
+            Assert.Throws<InvalidOperationException>(() => extension.MetricsRecorder.GetCounter("ImageCount"));
+        }
+
+        [Fact]
+        public void HandledErrorsAreLoggedAndShownOnTheViewerStatusBar()
+        {
+            var fresh = new FreshExtension();
+            fresh.Extension.ProcessUnhandledException(new InvalidOperationException("disk gone"));
+            Assert.Equal("Error: disk gone", fresh.Viewer.LeftStatus);
+            Assert.Contains("disk gone", File.ReadAllText(Path.Combine(TestHost.AppData, "ViewerLog.txt")));
         }
     }
 }
