@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using ArcMap10Connect.ConnectAddIn;
 using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 
 namespace ArcMap10Connect.Tests
@@ -55,5 +57,79 @@ namespace ArcMap10Connect.Tests
             timer.Start();
             return timer;
         }
+    }
+
+    /// <summary>
+    /// A feature layer whose features, all selected, have the given shapes, made anew for each
+    /// search, drawn with the given symbol (none: no renderer).
+    /// </summary>
+    internal class FeatureLayer : IGeoFeatureLayer, IFeatureSelection, ISelectionSet
+    {
+        private readonly Func<IGeometry>[] _shapes;
+
+        public FeatureLayer(string dataSourceType, ISymbol symbol, params Func<IGeometry>[] shapes)
+        {
+            DataSourceType = dataSourceType;
+            Renderer = symbol == null ? null : new SimpleRenderer { Symbol = symbol };
+            _shapes = shapes;
+        }
+
+        public bool Visible { get; set; } = true;
+        public string DataSourceType { get; }
+        public IFeatureRenderer Renderer { get; set; }
+        public ISelectionSet SelectionSet => this;
+        public IFeatureCursor Search(IQueryFilter queryFilter, bool recycling) => new Cursor(_shapes);
+        public void Search(IQueryFilter queryFilter, bool recycling, out ICursor cursor) => cursor = new Cursor(_shapes);
+
+        public static IPolygon Polygon(params double[] xy) => Collection(new PolygonClass(), xy);
+        public static IPolyline Polyline(params double[] xy) => Collection(new PolylineClass(), xy);
+
+        private static T Collection<T>(T collection, double[] xy) where T : IPointCollection
+        {
+            for (int i = 0; i < xy.Length; i += 2)
+            {
+                var point = new PointClass();
+                point.PutCoords(xy[i], xy[i + 1]);
+                collection.AddPoint(point);
+            }
+            return collection;
+        }
+
+        private class Cursor : IFeatureCursor, ICursor
+        {
+            private readonly Func<IGeometry>[] _shapes;
+            private int _next;
+            public Cursor(Func<IGeometry>[] shapes) => _shapes = shapes;
+            public IFeature NextFeature() => _next < _shapes.Length ? new Feature { Shape = _shapes[_next++]() } : null;
+        }
+
+        private class Feature : IFeature
+        {
+            public IGeometry Shape { get; set; }
+        }
+
+        private class SimpleRenderer : ISimpleRenderer
+        {
+            public ISymbol Symbol { get; set; }
+        }
+    }
+
+    /// <summary>A colour as ArcMap gives it: red in the low byte.</summary>
+    internal class RgbColor : IColor
+    {
+        public RgbColor(byte red, byte green, byte blue) => RGB = red | green << 8 | blue << 16;
+        public int RGB { get; set; }
+    }
+
+    internal class LineSymbol : ILineSymbol
+    {
+        public IColor Color { get; set; }
+        public double Width { get; set; }
+    }
+
+    internal class FillSymbol : IFillSymbol
+    {
+        public IColor Color { get; set; }
+        public ILineSymbol Outline { get; set; }
     }
 }

@@ -71,8 +71,8 @@ namespace ArcMap10Connect.Tests
     }
 
     /// <summary>
-    /// The add-in loaded anew, its viewer page replaced by a recorder and its settings by
-    /// defaults of their own.
+    /// The add-in loaded anew, its viewer page replaced by a recorder, its lat/long converter by
+    /// one that runs here and its settings by defaults of their own.
     /// </summary>
     internal sealed class FreshExtension : IDisposable
     {
@@ -83,6 +83,7 @@ namespace ArcMap10Connect.Tests
         public FreshExtension()
         {
             Extension._imageViewerWindow = Viewer;
+            Extension.Converter = new GeographicConverter();
             Extension.SetTestSettingsManager(Settings);
         }
 
