@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,29 +5,16 @@ using ArcMap10Connect.ConnectAddIn;
 using ArcMap10Connect.UI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.DataSourcesRaster;
-using Microsoft.Win32;
 using Xunit;
 
 namespace ArcMap10Connect.Tests
 {
     public class AddImageTests
     {
-        /// <summary>ArcMap installed with the GDAL driver, as its registry key shows it.</summary>
-        private static void InstallArcMapWithGdalDriver()
-        {
-            string arcMap = Path.Combine(Path.GetTempPath(), "arcmap10connect-tests", "ArcGIS");
-            Directory.CreateDirectory(Path.Combine(arcMap, "bin", "gdalplugins"));
-            File.WriteAllText(Path.Combine(arcMap, "bin", "gdalplugins", "gdal_PICT.dll"), "");
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\ESRI\Desktop10.3"))
-                key.SetValue("InstallDir", arcMap);
-            // Mono keeps key names in lower case; ArcGIS's own key name starts with a capital.
-            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software", "esri", "Desktop10.3"));
-        }
-
         [Fact]
         public void AddImageExportsTheExtractedImageToTheMapAndCountsItsUses()
         {
-            InstallArcMapWithGdalDriver();
+            TestHost.InstallArcMapWithGdalDriver();
             var fresh = new FreshExtension();
             JallenexExtension extension = fresh.Extension;
             var tool = TestHost.Command<AddDataTool>(ThisAddIn.IDs.AddDataTool);

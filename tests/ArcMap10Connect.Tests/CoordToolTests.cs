@@ -18,6 +18,7 @@ namespace ArcMap10Connect.Tests
         public void MapClickAsksForTermsChecksUpdatesOnceMarksTheMapAndOpensTheViewer()
         {
             File.Delete(Path.Combine(TestHost.AppData, "NAVAgree.txt"));
+            TestHost.InstallArcMapWithGdalDriver();
             var fresh = new FreshExtension();
             JallenexExtension extension = fresh.Extension;
             fresh.Settings.DisplayLocation = true;
@@ -31,7 +32,7 @@ namespace ArcMap10Connect.Tests
             Assert.NotNull(tool.Cursor);
             Assert.Same(tool.CustomCursor, tool.Cursor);
             Assert.True(extension.IsCoordToolActive);
-            Assert.False(extension.GdalDriverAvailable);
+            Assert.True(extension.GdalDriverAvailable);
 
             // Declined terms stop the click.
             using (Dialogs.WhenShown<JallenexTermsForm>(form => form.declineButton.PerformClick()))

@@ -4,6 +4,7 @@ using ArcMap10Connect.ConnectAddIn;
 using ArcMapHost;
 using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
+using Microsoft.Win32;
 
 namespace ArcMap10Connect.Tests
 {
@@ -48,6 +49,18 @@ namespace ArcMap10Connect.Tests
             Extension = (JallenexExtension)Application.FindExtensionByCLSID(new UIDClass { Value = ThisAddIn.IDs.JallenexExtension });
             ViewerWindow = Command<ViewerDockableWindow.AddinImpl>(ThisAddIn.IDs.ViewerDockableWindow);
             return Extension;
+        }
+
+        /// <summary>ArcMap installed with the GDAL driver, as its registry key shows it.</summary>
+        public static void InstallArcMapWithGdalDriver()
+        {
+            string arcMap = Path.Combine(Path.GetTempPath(), "arcmap10connect-tests", "ArcGIS");
+            Directory.CreateDirectory(Path.Combine(arcMap, "bin", "gdalplugins"));
+            File.WriteAllText(Path.Combine(arcMap, "bin", "gdalplugins", "gdal_PICT.dll"), "");
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\ESRI\Desktop10.3"))
+                key.SetValue("InstallDir", arcMap);
+            // Mono keeps key names in lower case; ArcGIS's own key name starts with a capital.
+            Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "LocalMachine", "software", "esri", "Desktop10.3"));
         }
 
         public static T Command<T>(string id) where T : class => ESRI.ArcGIS.Desktop.AddIns.AddIn.FromID<T>(id);
