@@ -1,0 +1,122 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ArcMap10Connect.ConnectAddIn;
+using ArcMap10Connect.ConnectAddIn.Properties;
+using ESRI.ArcGIS.Geometry;
+using Xunit;
+
+namespace ArcMap10Connect.Tests
+{
+    /// <summary>The rules behind the viewer's callbacks: polygons, rotation, requests and overlays.</summary>
+    public class ViewerRulesTests
+    {
+        private const string View = "43.17,-77.61,43.17,-77.59,43.18,-77.59,43.18,-77.61";
+
+        private static IScriptHandler Page => (IScriptHandler)TestHost.ViewerWindow.ImageViewer;
+
+        /// <summary>Answers a view update with the given view and shot polygon strings.</summary>
+        private static void UpdateView(RecordingViewer viewer, string view, string shot)
+        {
+            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetMyViewPort"] = view;
+            viewer.Answers["GetShotPolygon"] = "true";
+            viewer.Answers["GetMyShotPolygon"] = shot;
+            Page.ImageNavViewUpdated();
+            Page.HaveViewPolygon();
+            Page.HaveShotPolygon();
+        }
+
+        [Theory]
+        [InlineData("43.16,-77.62,43.16,-77.58,43.19,-77.58,43.19,-77.62", View, 5, 5)]
+        [InlineData("43.16,-77.62,43.16,-77.58,43.19,-77.58", "43.17,-77.61,43.17,-77.59", 0, 0)]
+        public void OnlyPolygonStringsOfEightValuesMakeFootprintAndViewRegion(string shot, string view, int footprintPoints, int viewPoints)
+        {
+            var fresh = new FreshExtension();
+            fresh.Settings.DisplayFootprint = fresh.Settings.DisplayViewRegion = true;
+            fresh.Extension.IsCoordToolActive = true;
+
+            UpdateView(fresh.Viewer, view, shot);
+            Assert.Equal(new[] { viewPoints, footprintPoints }, TestHost.Map.Elements.Select(e => ((IPointCollection)e.Geometry).PointCount));
+        }
+
+        [Theory]
+        [InlineData("N", 0)]
+        [InlineData("S", 180)]
+        [InlineData("E", 90)]
+        [InlineData("W", 270)]
+        [InlineData("O", 0)]
+        [InlineData("?", 0)]
+        public void ImageOrientationTurnsTheMap(string orientation, double rotation)
+        {
+            var fresh = new FreshExtension();
+            fresh.Settings.RotateMap = true;
+            fresh.Extension.IsCoordToolActive = true;
+            TestHost.Map.ScreenDisplay.DisplayTransformation.Rotation = 45;
+            fresh.Viewer.Answers["GetImageOrient"] = orientation;
+
+            Page.ImageNavRotateMap();
+            Assert.Equal(rotation, TestHost.Map.ScreenDisplay.DisplayTransformation.Rotation);
+        }
+
+        [Fact]
+        public void OnlyOnePolygonRequestRunsUntilThePageHasAnswered()
+        {
+            var fresh = new FreshExtension();
+            RecordingViewer viewer = fresh.Viewer;
+            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetMyViewPort"] = View;
+            viewer.Answers["GetShotPolygon"] = "true";
+
+            Page.ImageNavViewUpdated();
+            Page.ImageNavViewUpdated();
+            Page.HaveViewPolygon();
+            Page.ImageNavMarkViewPolygon();
+            Assert.Single(viewer.Calls, "GetViewPort()");
+
+            Page.HaveShotPolygon();
+            Page.ImageNavViewUpdated();
+            Assert.Equal(2, viewer.Calls.Count(call => call == "GetViewPort()"));
+        }
+
+        [Fact]
+        public void SdcLayersAreLeftOutWithAMessageOncePerVersion()
+        {
+            File.Delete(Path.Combine(TestHost.AppData, "NAVSDCLayer.txt"));
+            for (int session = 1; session <= 2; session++)
+            {
+                var fresh = new FreshExtension();
+                fresh.Settings.OverlayAll = true;
+                TestHost.Map.AddLayer(new FeatureLayer("SDC Feature Class", null, () => FeatureLayer.Polyline(-77.605, 43.172, -77.595, 43.178)));
+                int messages = 0;
+                using (Dialogs.WhenShown<Form>(box => { messages++; box.Close(); }))
+                    UpdateView(fresh.Viewer, View, "");
+
+                Assert.Equal(session == 1 ? 1 : 0, messages);
+                Assert.Equal(Resources.SdcLayersNotSupportedStatusBar, TestHost.Application.StatusBar.get_Message(0));
+                Assert.DoesNotContain(fresh.Viewer.Calls, call => call.StartsWith("CreateMyOverlay"));
+            }
+            Assert.Equal(new ApplicationInfo().GetCurrentProductVersion(), File.ReadAllLines(Path.Combine(TestHost.AppData, "NAVSDCLayer.txt"))[0]);
+        }
+
+        [Fact]
+        public void OverlaysLeaveOutLinesAtThePointLimitAndTakeTheirColoursFromTheSymbol()
+        {
+            var fresh = new FreshExtension();
+            fresh.Settings.OverlayAll = fresh.Settings.OverlayOpacity = true;
+            fresh.Settings.PointCountLimit = 3;
+            TestHost.Map.AddLayer(new FeatureLayer("Shapefile Feature Class", null,
+                () => FeatureLayer.Polyline(-77.605, 43.172, -77.595, 43.178),
+                () => FeatureLayer.Polyline(-77.605, 43.172, -77.600, 43.175, -77.595, 43.178)));
+            TestHost.Map.AddLayer(new FeatureLayer("Shapefile Feature Class", new LineSymbol { Color = new RgbColor(0, 16, 255), Width = 3 },
+                () => FeatureLayer.Polyline(-77.601, 43.171, -77.599, 43.179)));
+
+            UpdateView(fresh.Viewer, View, "");
+            Assert.Equal(new[]
+            {
+                "CreateMyOverlay([43.172 -77.605 43.178 -77.595],#000000,2,1.0,#ff0000,0.20,True,true,polylines)",
+                "CreateMyOverlay([43.171 -77.601 43.179 -77.599],#0010FF,3,1.0,#ff0000,0.20,True,true,polylines)"
+            }, fresh.Viewer.Calls.Where(call => call.StartsWith("CreateMyOverlay")));
+        }
+    }
+}
