@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
+using ArcMap10Connect.ConnectAddIn;
 
 namespace ArcMap10Connect.UI
 {
@@ -45,10 +46,9 @@ namespace ArcMap10Connect.UI
             {
                 Process.Start(target);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // No browser could be started. The address stays readable in the text, and a
-                // modal error box here would block a session without a desktop.
+                JallenexExtension.GetExtension().ProcessUnhandledException(ex);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 
 namespace ArcMap10Connect.UI
@@ -61,21 +60,7 @@ namespace ArcMap10Connect.UI
 
         private void LoadTermsFile()
         {
-            // The caller checks that the file exists; a missing one just leaves the box empty.
-            if (string.IsNullOrEmpty(_termsAndConditionsFile) || !File.Exists(_termsAndConditionsFile))
-            {
-                termsRichTextBox.Clear();
-                return;
-            }
-            try
-            {
-                termsRichTextBox.LoadFile(_termsAndConditionsFile);
-            }
-            catch (ArgumentException)
-            {
-                // Not valid RTF: show the file as plain text rather than nothing.
-                termsRichTextBox.LoadFile(_termsAndConditionsFile, RichTextBoxStreamType.PlainText);
-            }
+            termsRichTextBox.LoadFile(_termsAndConditionsFile);
         }
 
         #endregion

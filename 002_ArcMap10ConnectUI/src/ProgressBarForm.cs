@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 
 namespace ArcMap10Connect.UI
@@ -28,11 +27,11 @@ namespace ArcMap10Connect.UI
         #region Methods
 
         /// <summary>
-        /// Sets the progress bar; values outside 0 to 100 are clamped.
+        /// Sets the progress bar, from 0 to 100.
         /// </summary>
         public void ShowProgress(int value)
         {
-            progressBar.Value = Math.Max(progressBar.Minimum, Math.Min(progressBar.Maximum, value));
+            progressBar.Value = value;
             // The export runs on the UI thread, so paint now rather than when it is idle again.
             Refresh();
         }
