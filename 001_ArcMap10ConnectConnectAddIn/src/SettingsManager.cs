@@ -37,12 +37,16 @@ namespace ArcMap10Connect.ConnectAddIn
         }
 
         /// <summary>
-        /// Values used when no file exists or reading it fails; fields not set here keep their type
-        /// defaults.
+        /// Values used when no file exists or reading it fails; the other settings the file holds
+        /// go back to their type defaults.
         /// </summary>
         private void SetDefaults()
         {
             SettingsArray = new Hashtable();
+            DisplayFootprint = DisplayLocation = RotateMap = ZoomToPolygon = DisplayViewRegion = OverlaySelected = OverlayAll = false;
+            OverlayOpacity = ImageOnly = ExternalCoordConvr = DisplayViewOptimized = DisplayCountourLines = SyncMapToImage = SyncImageToMap = false;
+            RemoveExtractedCompass = RemoveExtractedOverlays = RemoveExtractedShotDate = false;
+            LabelWeight = ExtractType = 0;
             WarehousePath = DefaultUrl;
             LicensePath = "";
             Units = 1;

@@ -87,7 +87,7 @@ namespace ArcMap10Connect.Tests
     /// The add-in loaded anew, its viewer page replaced by a recorder, its lat/long converter by
     /// one that runs here and its settings by defaults of their own.
     /// </summary>
-    internal sealed class FreshExtension : IDisposable
+    internal sealed class FreshExtension
     {
         public readonly JallenexExtension Extension = TestHost.Load();
         public readonly RecordingViewer Viewer = new RecordingViewer();
@@ -98,10 +98,6 @@ namespace ArcMap10Connect.Tests
             Extension._imageViewerWindow = Viewer;
             Extension.Converter = new GeographicConverter();
             Extension.SetTestSettingsManager(Settings);
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
