@@ -22,13 +22,6 @@ namespace ArcMap10Connect.Tests
         public void SetLeftStatusMessage(string message) => LeftStatus = message;
         public void SetRightStatusMessage(string message) => RightStatus = message;
 
-        public void Reset()
-        {
-            Calls.Clear();
-            Answers.Clear();
-            LeftStatus = RightStatus = null;
-        }
-
         private object Call(string name, params object[] args)
         {
             Calls.Add(name + "(" + string.Join(",", args.Select(a => a is ArrayList list ? "[" + string.Join(";", list.Cast<ArrayList>().Select(f => string.Join(" ", f.Cast<object>()))) + "]" : a)) + ")");
