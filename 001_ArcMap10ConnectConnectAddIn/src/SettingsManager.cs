@@ -43,10 +43,25 @@ namespace ArcMap10Connect.ConnectAddIn
         private void SetDefaults()
         {
             SettingsArray = new Hashtable();
-            DisplayFootprint = DisplayLocation = RotateMap = ZoomToPolygon = DisplayViewRegion = OverlaySelected = OverlayAll = false;
-            OverlayOpacity = ImageOnly = ExternalCoordConvr = DisplayViewOptimized = DisplayCountourLines = SyncMapToImage = SyncImageToMap = false;
-            RemoveExtractedCompass = RemoveExtractedOverlays = RemoveExtractedShotDate = false;
-            LabelWeight = ExtractType = 0;
+            DisplayFootprint = false;
+            DisplayLocation = false;
+            DisplayViewRegion = false;
+            ZoomToPolygon = false;
+            RotateMap = false;
+            OverlaySelected = false;
+            OverlayAll = false;
+            OverlayOpacity = false;
+            ImageOnly = false;
+            ExternalCoordConvr = false;
+            DisplayViewOptimized = false;
+            LabelWeight = 0;
+            ExtractType = 0;
+            RemoveExtractedShotDate = false;
+            RemoveExtractedOverlays = false;
+            RemoveExtractedCompass = false;
+            DisplayCountourLines = false;
+            SyncMapToImage = false;
+            SyncImageToMap = false;
             WarehousePath = DefaultUrl;
             LicensePath = "";
             Units = 1;

@@ -6,6 +6,7 @@ using ArcMap10Connect.ConnectAddIn;
 using ArcMap10Connect.ConnectAddIn.Properties;
 using ArcMap10Connect.UI;
 using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Geometry;
 using Xunit;
 
 namespace ArcMap10Connect.Tests
@@ -58,9 +59,22 @@ namespace ArcMap10Connect.Tests
             Assert.Empty(Application.OpenForms.OfType<CustomMessageBox>());
             Assert.Equal("GoToLocation(-77.7,43.25)", fresh.Viewer.Calls.Last());
 
+            fresh.Settings.DisplayFootprint = true;
+            fresh.Viewer.Answers["GetViewPort"] = "false";
+            fresh.Viewer.Answers["GetMyViewPort"] = "";
+            fresh.Viewer.Answers["GetShotPolygon"] = "true";
+            fresh.Viewer.Answers["GetMyShotPolygon"] = "43.16,-77.62,43.16,-77.58,43.19,-77.58,43.19,-77.62";
+            var page = (IScriptHandler)TestHost.ViewerWindow.ImageViewer;
+            page.ImageNavViewUpdated();
+            page.HaveViewPolygon();
+            page.HaveShotPolygon();
             tool.Deactivate();
             Assert.Empty(TestHost.Map.Elements);
             Assert.False(extension.IsCoordToolActive);
+
+            // Activating the tool again draws the footprint already known.
+            tool.Activate();
+            Assert.Equal(5, ((IPointCollection)Assert.IsType<LineElement>(Assert.Single(TestHost.Map.Elements)).Geometry).PointCount);
         }
     }
 }

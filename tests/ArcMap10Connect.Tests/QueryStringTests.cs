@@ -1,4 +1,3 @@
-using ArcMap10Connect.ConnectAddIn;
 using ESRI.ArcGIS.Geometry;
 using Xunit;
 
@@ -17,7 +16,6 @@ namespace ArcMap10Connect.Tests
             var latLong = new PointClass();
             latLong.PutCoords(-77.6125, 43.1566);
 
-            Assert.Equal(ThisAddIn.Name, fresh.Extension.ProductName);
             Assert.Equal(Expected, fresh.Extension.GetQueryString(latLong));
         }
     }

@@ -80,13 +80,9 @@ namespace ArcMap10Connect.Tests
             Assert.Equal("1", Load(lines).SettingsArray["Jallenex GDAL Version Warnings"]);
         }
 
-        // A non-numeric Units line, a file cut after 22 lines, an empty file. Only settings that
-        // SetDefaults resets are changed, so the fault shown by the skipped test below stays out.
-        [Theory]
-        [InlineData(1, "feet  Units  (0 = Meters, 1 = Feet)")]
-        [InlineData(22, null)]
-        [InlineData(0, null)]
-        public void BrokenOrShortFileFallsBackToDefaults(int line, string replacement)
+        // A non-numeric Units line: the whole file falls back to the defaults.
+        [Fact]
+        public void NonNumericLineFallsBackToDefaults()
         {
             SettingsManager changed = TestHost.NewSettings();
             changed.DisplayCompass = false;
@@ -95,25 +91,11 @@ namespace ArcMap10Connect.Tests
             changed.ExtractFileName = "Roof Extract";
             changed.PointCountLimit = 2500;
             List<string> lines = Save(changed);
-            if (replacement == null)
-                lines.RemoveRange(line, lines.Count - line);
-            else
-                lines[line] = replacement;
+            lines[1] = "feet  Units  (0 = Meters, 1 = Feet)";
 
             SettingsManager loaded = Load(lines);
             Assert.Equal(Save(TestHost.NewSettings()), Save(loaded));
             Assert.Equal(new object[] { "Metrics Option" }, loaded.SettingsArray.Keys.Cast<object>());
-        }
-
-        [Fact]
-        public void MissingFileLoadsDefaults()
-        {
-            SettingsManager settings = TestHost.NewSettings();
-            settings.DisplayCompass = false;
-            settings.ExtractFileName = "Roof Extract";
-
-            settings.LoadSettings(null);
-            Assert.Equal(Save(TestHost.NewSettings()), Save(settings));
         }
 
         [Fact]

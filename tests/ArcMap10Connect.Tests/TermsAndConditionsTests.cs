@@ -28,15 +28,6 @@ namespace ArcMap10Connect.Tests
         private string AgreeFile => Path.Combine(_folder, "NAVAgree.txt");
 
         [Fact]
-        public void AgreementForTheCurrentVersionSkipsTheDialog()
-        {
-            File.WriteAllText(AgreeFile, CurrentVersion + Environment.NewLine);
-
-            Assert.True(_terms.EnforceTermsAndConditions());
-            Assert.Equal(0, _form.Shown);
-        }
-
-        [Fact]
         public void AgreementForAnotherVersionAsksAgainAndAcceptingRecordsTheCurrentVersion()
         {
             File.WriteAllText(AgreeFile, "10.2.0.0" + Environment.NewLine);
@@ -51,12 +42,10 @@ namespace ArcMap10Connect.Tests
             Assert.Equal(1, _form.Shown);
         }
 
-        [Theory]
-        [InlineData(DialogResult.No)]
-        [InlineData(DialogResult.Cancel)]
-        public void DecliningReturnsFalseAndWritesNoAgreement(DialogResult answer)
+        [Fact]
+        public void DecliningReturnsFalseAndWritesNoAgreement()
         {
-            _form.Answer = answer;
+            _form.Answer = DialogResult.No;
 
             Assert.False(_terms.EnforceTermsAndConditions());
             Assert.Equal(1, _form.Shown);

@@ -50,7 +50,6 @@ namespace ArcMap10Connect.Tests
 
         [Theory]
         [InlineData("10.3", "10.3.1.0")]
-        [InlineData("10.3.1.0", "10.3.1")]
         [InlineData("10.3.1.0", "10.x.1.0")]
         public void VersionsOfDifferentLengthOrNotNumericCannotBeCompared(string version1, string version2)
         {

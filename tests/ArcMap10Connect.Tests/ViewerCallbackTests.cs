@@ -80,6 +80,12 @@ namespace ArcMap10Connect.Tests
             Assert.Contains("GetInfo()", viewer.Calls);
             Assert.Contains("CreateMyOverlay([43.172 -77.605 43.172 -77.595 43.178 -77.595],#FF0000,2,1.0,#00FF00,0.0,False,,polygons)", viewer.Calls);
             Assert.Equal("RenderAllOverlays()", viewer.Calls.Last());
+
+            TestHost.Map.Elements.Clear();
+            Page.ImageNavMarkViewPolygon();
+            Page.HaveViewPolygon();
+            Page.HaveShotPolygon();
+            Assert.Equal(2, TestHost.Map.Elements.Count);
         }
     }
 }

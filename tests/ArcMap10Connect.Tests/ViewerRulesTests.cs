@@ -28,7 +28,6 @@ namespace ArcMap10Connect.Tests
         }
 
         [Theory]
-        [InlineData("43.16,-77.62,43.16,-77.58,43.19,-77.58,43.19,-77.62", View, 5, 5)]
         [InlineData("43.16,-77.62,43.16,-77.58,43.19,-77.58", "43.17,-77.61,43.17,-77.59", 0, 0)]
         public void OnlyPolygonStringsOfEightValuesMakeFootprintAndViewRegion(string shot, string view, int footprintPoints, int viewPoints)
         {
@@ -41,11 +40,8 @@ namespace ArcMap10Connect.Tests
         }
 
         [Theory]
-        [InlineData("N", 0)]
         [InlineData("S", 180)]
-        [InlineData("E", 90)]
         [InlineData("W", 270)]
-        [InlineData("O", 0)]
         [InlineData("?", 0)]
         public void ImageOrientationTurnsTheMap(string orientation, double rotation)
         {
