@@ -8,13 +8,7 @@ namespace ESRI.ArcGIS.Carto
 {
     public enum esriViewDrawPhase
     {
-        esriViewNone = 0,
-        esriViewBackground = 1,
-        esriViewGeography = 2,
-        esriViewGeoSelection = 4,
-        esriViewGraphics = 8,
-        esriViewGraphicSelection = 16,
-        esriViewForeground = 32
+        esriViewGraphics = 8
     }
 
     public interface IActiveView

@@ -9,7 +9,6 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriSpatialRelEnum
     {
-        esriSpatialRelUndefined = 0,
         esriSpatialRelIntersects = 1
     }
 

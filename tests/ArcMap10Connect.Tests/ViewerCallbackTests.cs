@@ -81,6 +81,7 @@ namespace ArcMap10Connect.Tests
             Assert.Contains("CreateMyOverlay([43.172 -77.605 43.172 -77.595 43.178 -77.595],#FF0000,2,1.0,#00FF00,0.0,False,,polygons)", viewer.Calls);
             Assert.Equal("RenderAllOverlays()", viewer.Calls.Last());
 
+            // The page asks for the footprint and view region to be drawn again.
             TestHost.Map.Elements.Clear();
             Page.ImageNavMarkViewPolygon();
             Page.HaveViewPolygon();

@@ -27,16 +27,15 @@ namespace ArcMap10Connect.Tests
             Page.HaveShotPolygon();
         }
 
-        [Theory]
-        [InlineData("43.16,-77.62,43.16,-77.58,43.19,-77.58", "43.17,-77.61,43.17,-77.59", 0, 0)]
-        public void OnlyPolygonStringsOfEightValuesMakeFootprintAndViewRegion(string shot, string view, int footprintPoints, int viewPoints)
+        [Fact]
+        public void OnlyPolygonStringsOfEightValuesMakeFootprintAndViewRegion()
         {
             var fresh = new FreshExtension();
             fresh.Settings.DisplayFootprint = fresh.Settings.DisplayViewRegion = true;
             fresh.Extension.IsCoordToolActive = true;
 
-            UpdateView(fresh.Viewer, view, shot);
-            Assert.Equal(new[] { viewPoints, footprintPoints }, TestHost.Map.Elements.Select(e => ((IPointCollection)e.Geometry).PointCount));
+            UpdateView(fresh.Viewer, "43.17,-77.61,43.17,-77.59", "43.16,-77.62,43.16,-77.58,43.19,-77.58");
+            Assert.Equal(new[] { 0, 0 }, TestHost.Map.Elements.Select(e => ((IPointCollection)e.Geometry).PointCount));
         }
 
         [Theory]
