@@ -79,6 +79,8 @@ namespace ArcMap10Connect.ConnectAddIn
             }
             catch (Exception ex)
             {
+                Extension.AddImageIsWorking = false;
+                Extension.ShowProgressBar(false);
                 Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
             }
         }
@@ -96,6 +98,8 @@ namespace ArcMap10Connect.ConnectAddIn
                     Extension.SetRightViewerStatusMessage(Resources.MaximumExportedImages);
                     // Removes the cached file so an unreadable download is not left behind.
                     DeleteChachedGeoTifImage(ImageFilePath);
+                    Extension.AddImageIsWorking = false;
+                    Extension.ShowProgressBar(false);
                     return;
                 }
                 Extension.SetProgressBarValue(97);
@@ -114,7 +118,7 @@ namespace ArcMap10Connect.ConnectAddIn
             }
             catch(Exception ex)
             {
-                // The flag and progress bar are reset on both the success and failure paths.
+                // The flag and progress bar are reset on every path.
                 Extension.AddImageIsWorking = false;
                 Extension.ShowProgressBar(false);
                 Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
@@ -168,7 +172,15 @@ namespace ArcMap10Connect.ConnectAddIn
 
         void Completed(object sender, AsyncCompletedEventArgs e)
         {
-            // Raised on success, failure or cancel alike, so the map step always runs.
+            // Raised on success, failure or cancel alike; a failed download is reported and not added.
+            if (e.Error != null)
+            {
+                DeleteChachedGeoTifImage(ImageFilePath);
+                Extension.AddImageIsWorking = false;
+                Extension.ShowProgressBar(false);
+                Interaction.MsgBox(e.Error.Message, MsgBoxStyle.OkOnly, null);
+                return;
+            }
             AddGeoTifImageToMap();
         }
 

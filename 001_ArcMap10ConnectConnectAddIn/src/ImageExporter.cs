@@ -66,6 +66,7 @@ namespace ArcMap10Connect.ConnectAddIn
             }
             catch (Exception ex)
             {
+                pictometryExtension.ProcessUnhandledException(ex);
             }
         }
         /// <summary>
@@ -163,14 +164,14 @@ namespace ArcMap10Connect.ConnectAddIn
             {
                 grandTotalCount = Convert.ToUInt32(currentRow[4]);
             }
-            if (grandTotalCount == 1)
+            if (grandTotalCount <= 1)
             {
                 File.Delete(imageFilePath);
             }
             else
             {
                 File.Delete(imageFilePath);
-                // Stored 3 is rewritten as 2; a stored 0 would wrap to uint.MaxValue.
+                // Stored 3 is rewritten as 2.
                 grandTotalCount--;
                 FileSystem.FileOpen(1, imageFilePath, OpenMode.Output, OpenAccess.Default, OpenShare.Default, -1);
                 FileSystem.PrintLine(1, new object[] { "NAV|" + imageUrl + "| | |" + grandTotalCount });
@@ -190,6 +191,7 @@ namespace ArcMap10Connect.ConnectAddIn
             }
             catch (Exception ex)
             {
+                LoggingConfiguration.GetLogger().Error("Error opening raster dataset.", ex);
             }
             // Any open failure is reported as null, which ExportImage treats as the export limit
             // being reached.

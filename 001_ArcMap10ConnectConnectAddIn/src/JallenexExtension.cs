@@ -6,6 +6,7 @@ using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.Geometry;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using ArcMap10Connect.UI;
@@ -42,7 +43,7 @@ namespace ArcMap10Connect.ConnectAddIn {
     private ICrypto _cryptoProvider;
     private IMetricsRecorder _metricsRecorder;
 
-    private string _strShotPolygon;
+    private string _strShotPolygon = "";
     private string _strViewPort;
 
     private IGeometry _poly;
@@ -315,8 +316,11 @@ namespace ArcMap10Connect.ConnectAddIn {
     private void ExportImageHandler(object sender, ExportImageEventArgs args) {
       try {
         ImageExporter.ExportImage(args.ImageName, args.ImageUrl);
-        _progressBar.Hide();
+        _progressBar.Close();
       } catch (Exception e) {
+        if (_progressBar != null) {
+          _progressBar.Close();
+        }
         ProcessUnhandledException(e);
       }
     }
@@ -539,8 +543,8 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     public string GetQueryString(IPoint latLong) {
       UrlBuilder queryString = new UrlBuilder();
-      queryString.AddQueryParameter(LatitudeQuery, latLong.Y.ToString());
-      queryString.AddQueryParameter(LongitudeQuery, latLong.X.ToString());
+      queryString.AddQueryParameter(LatitudeQuery, latLong.Y.ToString(CultureInfo.InvariantCulture));
+      queryString.AddQueryParameter(LongitudeQuery, latLong.X.ToString(CultureInfo.InvariantCulture));
       queryString.AddQueryParameter(NodeIdQuery, Settings.NodeId);
       queryString.AddQueryParameter(ProductNameQuery, ProductName);
       queryString.AddQueryParameter(AppIdQuery, AppId);
@@ -844,8 +848,8 @@ namespace ArcMap10Connect.ConnectAddIn {
       IPointCollection polygon = new TConcrete();
 
       for (int i = 0; i < latLongPairs.Length; i+=2) {
-        double lat = Convert.ToDouble(latLongPairs[i]);
-        double lon = Convert.ToDouble(latLongPairs[i+1]);
+        double lat = Convert.ToDouble(latLongPairs[i], CultureInfo.InvariantCulture);
+        double lon = Convert.ToDouble(latLongPairs[i+1], CultureInfo.InvariantCulture);
         IPoint latLongPoint = Converter.LatLongToMapPoint(lat, lon, 0, layer);
         polygon.AddPoint(latLongPoint);
       }
@@ -862,10 +866,10 @@ namespace ArcMap10Connect.ConnectAddIn {
     private void ZoomToPolygon(IGeometry polygon) {
       if (Settings.ZoomToPolygon && Settings.DisplayFootprint) {
         IActiveView activeView = ArcMap.Document.ActiveView;
-        activeView.Extent = polygon.Envelope;
-        // The extent is set to the polygon envelope before the expand call, which asks for 110% of
-        // it in both directions around its center.
-        activeView.Extent.Expand(1.1, 1.1, true);
+        // The extent is 110% of the polygon envelope in both directions around its center.
+        IEnvelope extent = polygon.Envelope;
+        extent.Expand(1.1, 1.1, true);
+        activeView.Extent = extent;
         activeView.Refresh();
       }
     }
@@ -1007,9 +1011,9 @@ namespace ArcMap10Connect.ConnectAddIn {
         _strShotPolygon = "";
         try {
           object loaded = ImageViewerWindow.ImageViewer.GetViewPort();
-          // A null or "true" result means no "have polygon" callback will come, so subscribers are
-          // notified here and the busy flag is cleared at once.
-          if ((loaded == null) || (string.Compare(loaded.ToString(), "true", StringComparison.OrdinalIgnoreCase) == 0)) {
+          // A null or non-"true" result means no "have polygon" callback will come, so subscribers
+          // are notified here and the busy flag is cleared at once.
+          if ((loaded == null) || (string.Compare(loaded.ToString(), "true", StringComparison.OrdinalIgnoreCase) != 0)) {
             NotifyViewShotDelegates();
             _gettingPolygons = false;
           }
@@ -1123,7 +1127,11 @@ namespace ArcMap10Connect.ConnectAddIn {
                 _logger.Error("Exception on search special filter:", ex);
               }
             }
-            // featureCursor stays null if the search above threw or the cursor cast failed.
+            // featureCursor stays null if the search above threw or the cursor cast failed; the
+            // layer is then left out.
+            if (featureCursor == null) {
+              return;
+            }
             IFeature feature = featureCursor.NextFeature();
 
             while (feature != null) {
@@ -1148,7 +1156,7 @@ namespace ArcMap10Connect.ConnectAddIn {
                         // channels back in HTML order.
                         drawing.Color myMarkerColor = drawing.Color.FromArgb(markerSymbol.Color.RGB); //Colors mixed it up from javascript to server to clients
                         _lineColor = Rgb2HtmlColor(myMarkerColor.B, myMarkerColor.G, myMarkerColor.R);
-                        _lineWeight = markerSymbol.Size.ToString();
+                        _lineWeight = markerSymbol.Size.ToString(CultureInfo.InvariantCulture);
                         _lineOpacity = "1.0"; //Esri does not expose line opacity
                         _fillColor = "#ff0000"; //Esri does not expose any sort of marker fill color in the pattern that we expect
                         _fillOpacity = Settings.OverlayOpacity ? "0.20" : "0.0";
@@ -1180,7 +1188,7 @@ namespace ArcMap10Connect.ConnectAddIn {
                         lineSym = (ILineSymbol)lineSymbol;
                         drawing.Color myLineColor = drawing.Color.FromArgb(lineSym.Color.RGB); //Colors mixed it up from javascript to server to clients
                         _lineColor = Rgb2HtmlColor(myLineColor.B, myLineColor.G, myLineColor.R);
-                        _lineWeight = lineSym.Width.ToString();
+                        _lineWeight = lineSym.Width.ToString(CultureInfo.InvariantCulture);
                         _lineOpacity = "1.0"; //Esri does not expose line opacity
                         _fillColor = "#ff0000"; //Esri does not expose any sort of marker fill color in the pattern that we expect
                         _lineVisible = "true";
@@ -1222,7 +1230,7 @@ namespace ArcMap10Connect.ConnectAddIn {
                         fillSym = (IFillSymbol)lineSymbol;
                         drawing.Color myFillColor = drawing.Color.FromArgb(fillSym.Outline.Color.RGB); //Colors mixed it up from javascript to server to clients
                         _lineColor = Rgb2HtmlColor(myFillColor.B, myFillColor.G, myFillColor.R);
-                        _lineWeight = fillSym.Outline.Width.ToString();
+                        _lineWeight = fillSym.Outline.Width.ToString(CultureInfo.InvariantCulture);
                         _lineOpacity = "1.0"; //Esri does not expose line opacity
                         myFillColor = drawing.Color.FromArgb(fillSym.Color.RGB);
                         _fillColor = Rgb2HtmlColor(myFillColor.B, myFillColor.G, myFillColor.R);
@@ -1288,14 +1296,15 @@ namespace ArcMap10Connect.ConnectAddIn {
           using (System.IO.FileStream fileStream = System.IO.File.Open(fileName, System.IO.FileMode.Open))
           using (System.IO.StreamReader streamReader = new System.IO.StreamReader(fileStream, new System.Text.ASCIIEncoding())) {
             string fileVersion = streamReader.ReadLine();
-            return fileVersion == productVersion;
+            if (fileVersion == productVersion) {
+              return true;
+            }
           }
-        } else {
-          // Create file and save current version to it.
-          using (System.IO.FileStream fileStream = System.IO.File.Open(fileName, System.IO.FileMode.Create))
-          using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream, new System.Text.ASCIIEncoding())) {
-            streamWriter.WriteLine(productVersion);
-          }
+        }
+        // Create file, or replace an older version's, and save current version to it.
+        using (System.IO.FileStream fileStream = System.IO.File.Open(fileName, System.IO.FileMode.Create))
+        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream, new System.Text.ASCIIEncoding())) {
+          streamWriter.WriteLine(productVersion);
         }
       } catch (Exception) {
         // ignored, just display the message.

@@ -104,8 +104,11 @@ namespace ArcMap10Connect.ConnectAddIn
         {
             var activeView = (IActiveView) ArcMap.Document.FocusMap;
             IScreenDisplay screenDisplay = activeView.ScreenDisplay;
+            // The point is dragged to the view's centre, so the map is centred on it.
             screenDisplay.PanStart(mapCenterPoint);
-            screenDisplay.PanStop();
+            screenDisplay.PanMoveTo(GetCenterPoint(activeView.Extent.UpperLeft, activeView.Extent.LowerRight));
+            activeView.Extent = screenDisplay.PanStop();
+            activeView.Refresh();
         }
     }
 }

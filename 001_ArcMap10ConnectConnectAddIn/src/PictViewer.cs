@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Windows.Forms;
 
 using ESRI.ArcGIS.Geometry;
@@ -226,8 +227,8 @@ namespace ArcMap10Connect.ConnectAddIn
             if (LocationEvent != null)
             {
                 Coord2D<double> p = new Coord2D<double>();
-                p.X = Convert.ToDouble(x);
-                p.Y = Convert.ToDouble(y);
+                p.X = Convert.ToDouble(x, CultureInfo.InvariantCulture);
+                p.Y = Convert.ToDouble(y, CultureInfo.InvariantCulture);
 
                 LocationEvent(this, new LocationEventArgs(p));
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -487,14 +488,10 @@ namespace ArcMap10Connect.ConnectAddIn
             }
         }
 
-        /// <summary>
-        /// OpenWrite does not truncate, so a shorter new content leaves old trailing bytes from the
-        /// earlier file in place.
-        /// </summary>
         public void SaveSettingsFile()
         {
             SetUpPathsAndCopySettingsFile();
-            using (FileStream settingsStream = File.OpenWrite(SettingsFilePath))
+            using (FileStream settingsStream = File.Create(SettingsFilePath))
             {
                 SaveSettings(settingsStream);
             }
@@ -502,9 +499,9 @@ namespace ArcMap10Connect.ConnectAddIn
 
         public void SaveSettings(Stream outputStream)
         {
-            // The ASCII encoding turns non-ASCII characters in names, paths or credentials into
-            // '?'. The writer is not disposed, so the caller's stream remains open.
-            _outputWriter = new StreamWriter(outputStream, Encoding.ASCII);
+            // UTF-8 without a byte order mark, as LoadSettings reads it. The writer is not disposed,
+            // so the caller's stream remains open.
+            _outputWriter = new StreamWriter(outputStream, new UTF8Encoding(false));
 
             WriteBool(DisplayCompass, "Compass Display (0 - Off  1 = On)");
             WriteShort(Units, "Units  (0 = Meters, 1 = Feet)");
@@ -569,9 +566,9 @@ namespace ArcMap10Connect.ConnectAddIn
 
         private void WriteInt(int value, string description = null)
         {
-            // "N0" formats with the current culture's group separator, e.g. 1000 becomes "1,000";
-            // ReadInt strips only commas.
-            _outputWriter.Write(value.ToString("N0"));
+            // "N0" formats with the invariant group separator, e.g. 1000 becomes "1,000"; ReadInt
+            // strips the commas.
+            _outputWriter.Write(value.ToString("N0", CultureInfo.InvariantCulture));
             WriteDescription(description);
         }
 

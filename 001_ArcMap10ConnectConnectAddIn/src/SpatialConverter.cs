@@ -94,12 +94,14 @@ namespace ArcMap10Connect.ConnectAddIn
             point.Project(geogcs);
             point.X = longitude;
             point.Y = latitude;
+            // A layer that is no dataset, or has no reference, falls back to the map's reference.
+            ISpatialReference layerReference = GetSpatialReferenceFromDataset(layer as IDataset);
             try
             {
-                if (layer != null)
+                if (layerReference != null)
                 {
                     // A failed projection is swallowed, and the point is returned in WGS84.
-                    point.Project(GetSpatialReferenceFromDataset((IDataset)layer));
+                    point.Project(layerReference);
                 }
                 else
                 {

@@ -165,14 +165,27 @@ namespace ArcMapHost
 
         public IDisplayTransformation DisplayTransformation { get; private set; }
 
-        /// <summary>The stand-in tracks no pan moves, so a pan leaves the visible bounds as they are.</summary>
+        private IPoint _panStart;
+        private IEnvelope _panBounds;
+
+        /// <summary>A pan drags the map point it starts at to the point it moves to; PanStop gives the bounds so moved.</summary>
         public void PanStart(IPoint startPoint)
         {
+            _panStart = startPoint;
+            _panBounds = DisplayTransformation.VisibleBounds;
+        }
+
+        public void PanMoveTo(IPoint moveTo)
+        {
+            IEnvelope bounds = DisplayTransformation.VisibleBounds;
+            double dx = _panStart.X - moveTo.X;
+            double dy = _panStart.Y - moveTo.Y;
+            _panBounds.PutCoords(bounds.XMin + dx, bounds.YMin + dy, bounds.XMax + dx, bounds.YMax + dy);
         }
 
         public IEnvelope PanStop()
         {
-            return DisplayTransformation.VisibleBounds;
+            return _panBounds;
         }
     }
 

@@ -69,6 +69,7 @@ namespace ESRI.ArcGIS.Display
     public interface IScreenDisplay : IDisplay
     {
         void PanStart(IPoint startPoint);
+        void PanMoveTo(IPoint moveTo);
         IEnvelope PanStop();
     }
 

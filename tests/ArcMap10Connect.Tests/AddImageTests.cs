@@ -43,6 +43,12 @@ namespace ArcMap10Connect.Tests
             }
             Assert.False(progress.Visible);
             Assert.Equal(90, progress.progressBar.Value);
+
+            // A reference file whose count cannot be read: no layer, and the viewer says why.
+            File.WriteAllText(reference, "NAV|tiles/ABCDEFGH_1.psi| | |many\n");
+            page.ExtraxtedImageNameEvent("tiles/ABCDEFGH_1.psi", "ABCDEFGH_1.psi");
+            Assert.Equal(2, TestHost.Map.LayerCount);
+            Assert.StartsWith("Error: ", fresh.Viewer.LeftStatus);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace ArcMap10Connect.Tests
             Assert.Equal("GoToLocation(-77.7,43.25)", fresh.Viewer.Calls.Last());
 
             fresh.Settings.DisplayFootprint = true;
-            fresh.Viewer.Answers["GetViewPort"] = "false";
+            fresh.Viewer.Answers["GetViewPort"] = "true";
             fresh.Viewer.Answers["GetMyViewPort"] = "";
             fresh.Viewer.Answers["GetShotPolygon"] = "true";
             fresh.Viewer.Answers["GetMyShotPolygon"] = "43.16,-77.62,43.16,-77.58,43.19,-77.58,43.19,-77.62";

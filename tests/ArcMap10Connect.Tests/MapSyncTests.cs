@@ -25,7 +25,7 @@ namespace ArcMap10Connect.Tests
 
             // The page's view region, then the selected features as overlays within it.
             TestHost.Map.AddLayer(new FeatureLayer("Shapefile Feature Class", null, () => FeatureLayer.Polyline(-77.605, 43.172, -77.595, 43.178)));
-            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetViewPort"] = "true";
             viewer.Answers["GetMyViewPort"] = "43.17,-77.61,43.17,-77.59,43.18,-77.59,43.18,-77.61";
             ((IScriptHandler)TestHost.ViewerWindow.ImageViewer).ImageNavViewUpdated();
             ((IScriptHandler)TestHost.ViewerWindow.ImageViewer).HaveViewPolygon();
@@ -34,6 +34,25 @@ namespace ArcMap10Connect.Tests
 
             TestHost.Map.OnSelectionChanged();
             Assert.Equal(2, viewer.Calls.Count(call => call == overlay));
+        }
+
+        [Fact]
+        public void MapCentresOnTheImageViewWhenThePageUpdatesIt()
+        {
+            var fresh = new FreshExtension();
+            fresh.Settings.SyncMapToImage = true;
+            fresh.Viewer.Answers["GetViewPort"] = "true";
+            fresh.Viewer.Answers["GetMyViewPort"] = "43.20,-77.56,43.20,-77.54,43.22,-77.54,43.22,-77.56";
+            fresh.Viewer.Answers["GetShotPolygon"] = "true";
+            fresh.Viewer.Answers["GetMyShotPolygon"] = "43.19,-77.57,43.19,-77.53,43.23,-77.53,43.23,-77.57";
+            var page = (IScriptHandler)TestHost.ViewerWindow.ImageViewer;
+            page.ImageNavViewUpdated();
+            page.HaveViewPolygon();
+            page.HaveShotPolygon();
+
+            IEnvelope extent = TestHost.Map.Extent;
+            Assert.Equal(-77.55, (extent.XMin + extent.XMax) / 2, 6);
+            Assert.Equal(43.21, (extent.YMin + extent.YMax) / 2, 6);
         }
     }
 }

@@ -123,12 +123,29 @@ namespace ArcMap10Connect.Tests
             Assert.Equal("0", loaded.SettingsArray["Extract Type"]);
         }
 
+        // Under a culture that groups digits with '.', and with text outside ASCII, the settings
+        // come back as saved.
+        [Fact]
+        public void NumbersAndTextComeBackWhateverTheCulture()
+        {
+            using (new CultureScope("de-DE"))
+            {
+                SettingsManager changed = TestHost.NewSettings();
+                changed.PointCountLimit = 2500;
+                changed.UserName = "Zo\u00eb";
+
+                SettingsManager loaded = Load(Save(changed));
+                Assert.Equal(2500, loaded.PointCountLimit);
+                Assert.Equal("Zo\u00eb", loaded.UserName);
+            }
+        }
+
         private static List<string> Save(SettingsManager settings)
         {
             var stream = new MemoryStream();
             settings.SaveSettings(stream);
             var lines = new List<string>();
-            using (var reader = new StringReader(Encoding.ASCII.GetString(stream.ToArray())))
+            using (var reader = new StringReader(Encoding.UTF8.GetString(stream.ToArray())))
             {
                 for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
                     lines.Add(line);
@@ -139,7 +156,7 @@ namespace ArcMap10Connect.Tests
         private static SettingsManager Load(IEnumerable<string> lines)
         {
             SettingsManager settings = TestHost.NewSettings();
-            settings.LoadSettings(new MemoryStream(Encoding.ASCII.GetBytes(string.Concat(lines.Select(l => l + "\n")))));
+            settings.LoadSettings(new MemoryStream(Encoding.UTF8.GetBytes(string.Concat(lines.Select(l => l + "\n")))));
             return settings;
         }
     }

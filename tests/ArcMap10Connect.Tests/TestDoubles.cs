@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using ArcMap10Connect.ConnectAddIn;
@@ -35,6 +36,14 @@ namespace ArcMap10Connect.Tests
         private readonly Func<string, string> _answer;
         public HttpDouble(Func<string, string> answer) => _answer = answer;
         public string Get(string url) => _answer(url);
+    }
+
+    /// <summary>Sets the thread's culture until disposed.</summary>
+    internal sealed class CultureScope : IDisposable
+    {
+        private readonly CultureInfo _previous = CultureInfo.CurrentCulture;
+        public CultureScope(string name) => CultureInfo.CurrentCulture = new CultureInfo(name);
+        public void Dispose() => CultureInfo.CurrentCulture = _previous;
     }
 
     internal static class Dialogs
@@ -112,6 +121,13 @@ namespace ArcMap10Connect.Tests
         {
             public ISymbol Symbol { get; set; }
         }
+    }
+
+    /// <summary>A layer whose data source cannot be searched.</summary>
+    internal class UnsearchableLayer : FeatureLayer, IFeatureLayer
+    {
+        public UnsearchableLayer() : base("Unsupported Feature Class", null) { }
+        IFeatureCursor IFeatureLayer.Search(IQueryFilter queryFilter, bool recycling) => throw new NotSupportedException();
     }
 
     /// <summary>A colour as ArcMap gives it: red in the low byte.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using ArcMap10Connect.ConnectAddIn;
 using ESRI.ArcGIS.Carto;
@@ -59,7 +60,7 @@ namespace ArcMap10Connect.Tests
             var symbol = new FillSymbol { Color = new RgbColor(0, 255, 0), Outline = new LineSymbol { Color = new RgbColor(255, 0, 0), Width = 2 } };
             TestHost.Map.AddLayer(new FeatureLayer("File Geodatabase Feature Class", symbol,
                 () => FeatureLayer.Polygon(-77.605, 43.172, -77.595, 43.172, -77.595, 43.178)));
-            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetViewPort"] = "true";
             viewer.Answers["GetMyViewPort"] = View;
             viewer.Answers["GetShotPolygon"] = "true";
             viewer.Answers["GetMyShotPolygon"] = Shot;
@@ -75,7 +76,8 @@ namespace ArcMap10Connect.Tests
             Assert.Equal(5, footprint.PointCount);
             Assert.Equal(2, TestHost.Map.Elements.Count);
             IEnvelope extent = TestHost.Map.Extent;
-            Assert.Equal(new[] { -77.62, 43.16, -77.58, 43.19 }, new[] { extent.XMin, extent.YMin, extent.XMax, extent.YMax });
+            // The footprint's envelope, widened to 110%.
+            Assert.Equal(new[] { -77.622, 43.1585, -77.578, 43.1915 }, new[] { extent.XMin, extent.YMin, extent.XMax, extent.YMax }.Select(v => Math.Round(v, 4)));
             Assert.Equal(90, TestHost.Map.ScreenDisplay.DisplayTransformation.Rotation);
             Assert.Contains("GetInfo()", viewer.Calls);
             Assert.Contains("CreateMyOverlay([43.172 -77.605 43.172 -77.595 43.178 -77.595],#FF0000,2,1.0,#00FF00,0.0,False,,polygons)", viewer.Calls);

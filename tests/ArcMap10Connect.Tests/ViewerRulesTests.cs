@@ -18,7 +18,7 @@ namespace ArcMap10Connect.Tests
         /// <summary>Answers a view update with the given view and shot polygon strings.</summary>
         private static void UpdateView(RecordingViewer viewer, string view, string shot)
         {
-            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetViewPort"] = "true";
             viewer.Answers["GetMyViewPort"] = view;
             viewer.Answers["GetShotPolygon"] = "true";
             viewer.Answers["GetMyShotPolygon"] = shot;
@@ -36,6 +36,29 @@ namespace ArcMap10Connect.Tests
 
             UpdateView(fresh.Viewer, "43.17,-77.61,43.17,-77.59", "43.16,-77.62,43.16,-77.58,43.19,-77.58");
             Assert.Equal(new[] { 0, 0 }, TestHost.Map.Elements.Select(e => ((IPointCollection)e.Geometry).PointCount));
+        }
+
+        [Fact]
+        public void PageCoordinatesAndQueryKeepTheirPointsUnderACommaDecimalCulture()
+        {
+            using (new CultureScope("de-DE"))
+            {
+                var fresh = new FreshExtension();
+                fresh.Settings.DisplayLocation = fresh.Settings.DisplayFootprint = true;
+                fresh.Extension.IsCoordToolActive = true;
+
+                Page.ImageNavLocationEvent("-77.6", "43.175");
+                var marker = (IPoint)Assert.Single(TestHost.Map.Elements).Geometry;
+                Assert.InRange(marker.X, -77.7, -77.5);
+                Assert.InRange(marker.Y, 43.1, 43.25);
+
+                UpdateView(fresh.Viewer, View, "43.16,-77.62,43.16,-77.58,43.19,-77.58,43.19,-77.62");
+                Assert.Equal(-77.62, TestHost.Map.Elements.Last().Geometry.Envelope.XMin);
+
+                var latLong = new PointClass();
+                latLong.PutCoords(-77.6125, 43.1566);
+                Assert.StartsWith("lat=43.1566&lon=-77.6125&", fresh.Extension.GetQueryString(latLong));
+            }
         }
 
         [Theory]
@@ -59,7 +82,7 @@ namespace ArcMap10Connect.Tests
         {
             var fresh = new FreshExtension();
             RecordingViewer viewer = fresh.Viewer;
-            viewer.Answers["GetViewPort"] = "false";
+            viewer.Answers["GetViewPort"] = "true";
             viewer.Answers["GetMyViewPort"] = View;
             viewer.Answers["GetShotPolygon"] = "true";
 
@@ -72,6 +95,14 @@ namespace ArcMap10Connect.Tests
             Page.HaveShotPolygon();
             Page.ImageNavViewUpdated();
             Assert.Equal(2, viewer.Calls.Count(call => call == "GetViewPort()"));
+
+            // A request the page turns down answers at once and leaves the next one free.
+            Page.HaveViewPolygon();
+            Page.HaveShotPolygon();
+            viewer.Answers["GetViewPort"] = "false";
+            Page.ImageNavViewUpdated();
+            Page.ImageNavViewUpdated();
+            Assert.Equal(4, viewer.Calls.Count(call => call == "GetViewPort()"));
         }
 
         [Fact]
@@ -100,6 +131,8 @@ namespace ArcMap10Connect.Tests
             var fresh = new FreshExtension();
             fresh.Settings.OverlayAll = fresh.Settings.OverlayOpacity = true;
             fresh.Settings.PointCountLimit = 3;
+            // A layer that cannot be searched is left out; the layers after it still overlay.
+            TestHost.Map.AddLayer(new UnsearchableLayer());
             TestHost.Map.AddLayer(new FeatureLayer("Shapefile Feature Class", null,
                 () => FeatureLayer.Polyline(-77.605, 43.172, -77.595, 43.178),
                 () => FeatureLayer.Polyline(-77.605, 43.172, -77.600, 43.175, -77.595, 43.178)));
