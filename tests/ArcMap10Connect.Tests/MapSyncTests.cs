@@ -41,14 +41,8 @@ namespace ArcMap10Connect.Tests
         {
             var fresh = new FreshExtension();
             fresh.Settings.SyncMapToImage = true;
-            fresh.Viewer.Answers["GetViewPort"] = "true";
-            fresh.Viewer.Answers["GetMyViewPort"] = "43.20,-77.56,43.20,-77.54,43.22,-77.54,43.22,-77.56";
-            fresh.Viewer.Answers["GetShotPolygon"] = "true";
-            fresh.Viewer.Answers["GetMyShotPolygon"] = "43.19,-77.57,43.19,-77.53,43.23,-77.53,43.23,-77.57";
-            var page = (IScriptHandler)TestHost.ViewerWindow.ImageViewer;
-            page.ImageNavViewUpdated();
-            page.HaveViewPolygon();
-            page.HaveShotPolygon();
+            ViewerRulesTests.UpdateView(fresh.Viewer, "43.20,-77.56,43.20,-77.54,43.22,-77.54,43.22,-77.56",
+                "43.19,-77.57,43.19,-77.53,43.23,-77.53,43.23,-77.57");
 
             IEnvelope extent = TestHost.Map.Extent;
             Assert.Equal(-77.55, (extent.XMin + extent.XMax) / 2, 6);

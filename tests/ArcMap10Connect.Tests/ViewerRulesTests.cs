@@ -16,7 +16,7 @@ namespace ArcMap10Connect.Tests
         private static IScriptHandler Page => (IScriptHandler)TestHost.ViewerWindow.ImageViewer;
 
         /// <summary>Answers a view update with the given view and shot polygon strings.</summary>
-        private static void UpdateView(RecordingViewer viewer, string view, string shot)
+        internal static void UpdateView(RecordingViewer viewer, string view, string shot)
         {
             viewer.Answers["GetViewPort"] = "true";
             viewer.Answers["GetMyViewPort"] = view;
