@@ -34,15 +34,15 @@ namespace ArcMap10Connect.ConnectAddIn
         protected override void OnUpdate()
         {
             // This button should only be enabled if we have a valid GDAL driver installed and the image viewer is initialized
-            var gdalAvailable = _extension.GdalDriverAvailable && _extension.ImageViewerInitialized;
-            if (Enabled != gdalAvailable)
+            var canAddImage = _extension.GdalDriverAvailable && _extension.ImageViewerInitialized;
+            if (Enabled != canAddImage)
             {
                 Message = _extension.GdalDriverAvailable
                               ? _defaultMessage
                               : Resources.AddDataToolDisabledMessage;
             }
 
-            Enabled = gdalAvailable;
+            Enabled = canAddImage;
         }
     }
 }

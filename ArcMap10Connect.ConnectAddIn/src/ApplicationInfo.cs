@@ -19,10 +19,10 @@ namespace ArcMap10Connect.ConnectAddIn
         public string GetJallenexAppDataPath()
         {
             var path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var commonAppDataPath = Path.Combine(path, "Jallenex");
-            if (!Directory.Exists(commonAppDataPath))
-                Directory.CreateDirectory(commonAppDataPath);
-            return commonAppDataPath;
+            var jallenexAppDataPath = Path.Combine(path, "Jallenex");
+            if (!Directory.Exists(jallenexAppDataPath))
+                Directory.CreateDirectory(jallenexAppDataPath);
+            return jallenexAppDataPath;
         }
 
         public string GetCurrentProductVersion()

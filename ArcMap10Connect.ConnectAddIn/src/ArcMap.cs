@@ -6,7 +6,7 @@ namespace ArcMap10Connect.ConnectAddIn
 {
     internal static class ArcMap
     {
-        #region Class Propertites
+        #region Class Properties
 
         public static IApplication Application
         {

@@ -101,8 +101,8 @@ namespace ArcMap10Connect.ConnectAddIn
 
                 ext.MarkLocationOnMap(new Coord2D<int>{X = x, Y = y});
 
-                var imagePoint = Converter.PixelToMapPoint(x, y);
-                var latLong = Converter.MapPointToLatLong(imagePoint);
+                var mapPoint = Converter.PixelToMapPoint(x, y);
+                var latLong = Converter.MapPointToLatLong(mapPoint);
                 if(latLong == null)
                     return;
 
@@ -116,7 +116,7 @@ namespace ArcMap10Connect.ConnectAddIn
                     query = ext.GetQueryString(latLong);
 
                     ext.NavigateToUrl(url + "?" + query);
-                    UpdateStatusMessage(imagePoint);
+                    UpdateStatusMessage(mapPoint);
                 }
                 else
                 { 

@@ -57,8 +57,8 @@ namespace ArcMap10Connect.ConnectAddIn
         public byte[] ComputeHash(string message, string key)
         {
             var encoder = Encoding.UTF8;
-            var cryptoTransformSha1 = new HMACMD5(encoder.GetBytes(key));
-            return cryptoTransformSha1.ComputeHash(encoder.GetBytes(message));
+            var hmacMd5 = new HMACMD5(encoder.GetBytes(key));
+            return hmacMd5.ComputeHash(encoder.GetBytes(message));
         }
     }
 }

@@ -83,16 +83,16 @@ namespace ArcMap10Connect.ConnectAddIn
         object SetUnits(short units);
 
         /// <summary>
-        /// By parameter order, magicNumber1 goes with the major distance and color and magicNumber2
-        /// with the minor ones.
+        /// By parameter order, majorLineWeight goes with the major distance and color and
+        /// minorLineWeight with the minor ones.
         /// </summary>
         object SetContours(string units,
                            string majorDistance,
                            string majorColor,
-                           int magicNumber1,
+                           int majorLineWeight,
                            string minorDistance,
                            string minorColor,
-                           int magicNumber2);
+                           int minorLineWeight);
 
         object ShowContours();
 

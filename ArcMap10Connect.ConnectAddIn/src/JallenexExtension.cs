@@ -60,9 +60,9 @@ namespace ArcMap10Connect.ConnectAddIn {
     private IMapSynchronizer _mapSynchronizer;
     private ProgressBarForm _progressBar;
     private bool _gettingPolygons;
-    private bool _imageLoadedHandler;
+    private bool _imageLoadedHandlerAdded;
 
-    // LoggingHelper vars
+    // Overlay style sent with each CreateMyOverlay call
     private string _lineColor;
     private string _lineWeight;
     private string _lineOpacity;
@@ -347,9 +347,9 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     private void HaveShotPolygon(Object sender, EventArgs args) {
       try {
-        object temp = ImageViewerWindow.ImageViewer.GetMyShotPolygon();
-        if (temp != null) {
-          _strShotPolygon = temp.ToString();
+        object shotPolygon = ImageViewerWindow.ImageViewer.GetMyShotPolygon();
+        if (shotPolygon != null) {
+          _strShotPolygon = shotPolygon.ToString();
         }
         NotifyViewShotDelegates();
       } catch (Exception e) {
@@ -430,12 +430,12 @@ namespace ArcMap10Connect.ConnectAddIn {
             CustomMessageBox msgBox = new CustomMessageBox {TopMost = true};
             string versionMsg = string.Format("{0} {1}", Properties.Resources.NewVersion, UpdateChecker.LatestVersion);
             msgBox.msglabel1.Text = string.Format("{0}\n\n{1}", Properties.Resources.NewVersionAvailable1, versionMsg);
-            string ct = String.Format(Properties.Resources.HowToUpgrade, Properties.Resources.ContactPhone, Properties.Resources.DownloadLink);
-            int startIndex = ct.IndexOf("http", StringComparison.OrdinalIgnoreCase);
+            string howToUpgrade = String.Format(Properties.Resources.HowToUpgrade, Properties.Resources.ContactPhone, Properties.Resources.DownloadLink);
+            int startIndex = howToUpgrade.IndexOf("http", StringComparison.OrdinalIgnoreCase);
             // Assumes the formatted text has a space after the link. Without one, IndexOf gives -1
             // and the link length turns negative.
-            int linkLength = ct.IndexOf(" ", startIndex, StringComparison.OrdinalIgnoreCase) - startIndex;
-            msgBox.msglabel2.Text = ct;
+            int linkLength = howToUpgrade.IndexOf(" ", startIndex, StringComparison.OrdinalIgnoreCase) - startIndex;
+            msgBox.msglabel2.Text = howToUpgrade;
             msgBox.msglabel2.Links.Add(startIndex, linkLength, Properties.Resources.DownloadLink);
             msgBox.Show();
           }
@@ -643,8 +643,8 @@ namespace ArcMap10Connect.ConnectAddIn {
 
         // This subscription lasts for the life of the extension, unlike the one-shot view and mark
         // handlers, and the flag makes sure it is added only once.
-        if (!_imageLoadedHandler) {
-          _imageLoadedHandler = true;
+        if (!_imageLoadedHandlerAdded) {
+          _imageLoadedHandlerAdded = true;
           RaiseViewShotPolyEvent += ImageNavImageLoadedEventHandler;
         }
         GetViewShotPolygons();
@@ -731,14 +731,14 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     private void HaveViewPolygon(object sender, EventArgs args) {
       try {
-        object temp = ImageViewerWindow.ImageViewer.GetMyViewPort();
-        if (temp != null) {
-          _strViewPort = temp.ToString();
-          temp = ImageViewerWindow.ImageViewer.GetShotPolygon();
+        object viewPort = ImageViewerWindow.ImageViewer.GetMyViewPort();
+        if (viewPort != null) {
+          _strViewPort = viewPort.ToString();
+          object shotPolygonAnswer = ImageViewerWindow.ImageViewer.GetShotPolygon();
           // A null or non-"true" answer means no shot-polygon callback follows, so the request
           // finishes here. On "true", HaveShotPolygon notifies subscribers and clears the flag
           // later.
-          if ((temp == null) || (string.Compare(temp.ToString(), "true", StringComparison.OrdinalIgnoreCase) != 0)) { NotifyViewShotDelegates(); _gettingPolygons = false; }
+          if ((shotPolygonAnswer == null) || (string.Compare(shotPolygonAnswer.ToString(), "true", StringComparison.OrdinalIgnoreCase) != 0)) { NotifyViewShotDelegates(); _gettingPolygons = false; }
 
         } else { NotifyViewShotDelegates(); _gettingPolygons = false; }
       } catch (Exception e) {
@@ -756,22 +756,22 @@ namespace ArcMap10Connect.ConnectAddIn {
         if (IsCoordToolActive) {
           SetApplicationStatusMessage(_strShotPolygon);
           _poly = new PolylineClass();
-          String[] shotCopArray = _strShotPolygon.Split(',');
+          String[] shotLatLongPairs = _strShotPolygon.Split(',');
           // A quadrilateral arrives as 8 comma-separated values, four latitude,longitude pairs.
           // Any other count leaves an empty geometry in place.
-          if (shotCopArray.Length == 8) {
-            _poly = LatLongPairsToPolyline(shotCopArray);
+          if (shotLatLongPairs.Length == 8) {
+            _poly = LatLongPairsToPolyline(shotLatLongPairs);
           }
         }
       }
 
       IPolyline viewPoly = new PolylineClass();
       IPoint viewCenter = new PointClass();
-      String[] viewCoPArray = _strViewPort.Split(',');
+      String[] viewLatLongPairs = _strViewPort.Split(',');
       // When the view string does not hold 4 pairs, the view region is empty and the center stays
       // at the default point built above.
-      if (viewCoPArray.Length == 8) {
-        viewPoly = LatLongPairsToPolyline(viewCoPArray);
+      if (viewLatLongPairs.Length == 8) {
+        viewPoly = LatLongPairsToPolyline(viewLatLongPairs);
         viewCenter = GetPolygonCenter((IPointCollection)viewPoly);
       }
 
@@ -1026,9 +1026,9 @@ namespace ArcMap10Connect.ConnectAddIn {
         if (IsCoordToolActive) {
           _poly = new PolygonClass();
           SetApplicationStatusMessage(_strShotPolygon);
-          String[] shotCopArray = _strShotPolygon.Split(',');
-          if (shotCopArray.Length == 8) {
-            _poly = LatLongPairsToPolygon(shotCopArray);
+          String[] shotLatLongPairs = _strShotPolygon.Split(',');
+          if (shotLatLongPairs.Length == 8) {
+            _poly = LatLongPairsToPolygon(shotLatLongPairs);
           }
         }
       }
@@ -1036,9 +1036,9 @@ namespace ArcMap10Connect.ConnectAddIn {
 
     private IGeometry GetShotPolygon(ILayer layer) {
       _poly = new PolygonClass();
-      String[] shotCopArray = _strShotPolygon.Split(',');
-      if (shotCopArray.Length == 8) {
-        _poly = LatLongPairsToPolygon(shotCopArray, layer);
+      String[] shotLatLongPairs = _strShotPolygon.Split(',');
+      if (shotLatLongPairs.Length == 8) {
+        _poly = LatLongPairsToPolygon(shotLatLongPairs, layer);
       }
       return _poly;
     }
@@ -1046,9 +1046,9 @@ namespace ArcMap10Connect.ConnectAddIn {
     private IGeometry GetViewPolygon(ILayer layer) {
       IGeometry viewPoly = new PolygonClass();
       if (_strViewPort != null) {
-        String[] viewCoPArray = _strViewPort.Split(',');
-        if (viewCoPArray.Length == 8) {
-          viewPoly = LatLongPairsToPolygon(viewCoPArray, layer);
+        String[] viewLatLongPairs = _strViewPort.Split(',');
+        if (viewLatLongPairs.Length == 8) {
+          viewPoly = LatLongPairsToPolygon(viewLatLongPairs, layer);
         }
       }
       return viewPoly;

@@ -12,13 +12,13 @@ namespace ArcMap10Connect.ConnectAddIn
         /// Static, so the file target is configured once per process, however many factories are
         /// created.
         /// </summary>
-        private static bool _loggingInititalized = false;
+        private static bool _loggingInitialized = false;
 
         private void EnableLogging()
         {
             // Later calls leave the configuration as it is and only switch logging back on if it
             // was disabled through LogManager.
-            if (!_loggingInititalized)
+            if (!_loggingInitialized)
             {
                 NLog.Config.LoggingConfiguration config = new NLog.Config.LoggingConfiguration();
                 ApplicationInfo applicationInfo = new ApplicationInfo();
@@ -27,7 +27,7 @@ namespace ArcMap10Connect.ConnectAddIn
                 // Assigning the configuration replaces any NLog configuration already active in
                 // the process.
                 LogManager.Configuration = config;
-                _loggingInititalized = true;
+                _loggingInitialized = true;
             }
             else if (!LogManager.IsLoggingEnabled())
             {

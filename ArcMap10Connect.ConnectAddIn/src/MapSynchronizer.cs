@@ -42,19 +42,19 @@ namespace ArcMap10Connect.ConnectAddIn
                 IPoint centerPoint = GetCenterPoint(mapEnvelope.UpperLeft, mapEnvelope.LowerRight);
                 // Starts at int.MaxValue, so the first call, which has no previous centre, always
                 // moves the image.
-                int pan_threshold_pixels = int.MaxValue;
+                int panOffsetPixels = int.MaxValue;
                 if (PreviousMapCenter != null)
                 {
-                    Coord2D<int> point1 = Converter.MapPointToPixel(PreviousMapCenter);
-                    Coord2D<int> point2 = Converter.MapPointToPixel(centerPoint);
+                    Coord2D<int> previousPixel = Converter.MapPointToPixel(PreviousMapCenter);
+                    Coord2D<int> currentPixel = Converter.MapPointToPixel(centerPoint);
                     // Larger of the x and y pixel offsets. For example, moving from (100,100) to
                     // (110,130) gives 30, which exceeds 25 and pans the image.
-                    pan_threshold_pixels = Math.Max(Math.Abs(point1.X - point2.X), Math.Abs(point1.Y - point2.Y));
+                    panOffsetPixels = Math.Max(Math.Abs(previousPixel.X - currentPixel.X), Math.Abs(previousPixel.Y - currentPixel.Y));
                 }
                 // Stored even when the move is too small to pan, so each check measures only from
                 // the last call.
                 PreviousMapCenter = centerPoint;
-                if (pan_threshold_pixels > 25)
+                if (panOffsetPixels > 25)
                 {
                     IPoint latLong = Converter.MapPointToLatLong(centerPoint);
                     _extension.GoToLocation(latLong);

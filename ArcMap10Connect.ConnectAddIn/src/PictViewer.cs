@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using ESRI.ArcGIS.Geometry;
-using System.Windows.Forms;
 
 using System.Runtime.InteropServices;
 
@@ -134,11 +133,11 @@ namespace ArcMap10Connect.ConnectAddIn
         }
 
         public object SetContours(string units, string majorDistance, string majorColor,
-            int magicNumber1, string minorDistance, string minorColor, int magicNumber2)
+            int majorLineWeight, string minorDistance, string minorColor, int minorLineWeight)
         {
             // Both integer arguments are sent as strings, so the script gets "5" rather than 5.
             return ExecuteBrowserScript(SetContoursScript, new object[] { units, majorDistance, majorColor,
-                magicNumber1.ToString(), minorDistance, minorColor, magicNumber2.ToString() });
+                majorLineWeight.ToString(), minorDistance, minorColor, minorLineWeight.ToString() });
         }
 
         public object ShowContours()
@@ -291,8 +290,7 @@ namespace ArcMap10Connect.ConnectAddIn
         /// </summary>
         string IScriptHandler.GetTileServersArr()
         {
-            string dummy = "";
-            return dummy;
+            return "";
         }
 
         void IScriptHandler.EnableAddImageButton(string enableAddImage)

@@ -104,13 +104,13 @@ namespace ArcMap10Connect.ConnectAddIn
         /// Only the first line is compared, case-insensitively, with the current version, so any
         /// version change asks for acceptance again.
         /// </summary>
-        internal virtual bool AgreeFileExistsForCurrentVersion(string argreeFilePath)
+        internal virtual bool AgreeFileExistsForCurrentVersion(string agreeFilePath)
         {
-            if (!File.Exists(argreeFilePath))
+            if (!File.Exists(agreeFilePath))
             {
                 return false;
             }
-            using (FileStream fs = File.Open(argreeFilePath, FileMode.Open))
+            using (FileStream fs = File.Open(agreeFilePath, FileMode.Open))
             {
                 using (var sr = new StreamReader(fs))
                 {

@@ -44,9 +44,9 @@ namespace ArcMap10Connect.ConnectAddIn
 
         internal static UID ToUID(this string id)
         {
-            UID droId = new UIDClass();
-            droId.Value = id;
-            return droId;
+            UID uid = new UIDClass();
+            uid.Value = id;
+            return uid;
         }
 
         internal class IDs
