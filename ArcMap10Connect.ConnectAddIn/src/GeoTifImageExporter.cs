@@ -24,9 +24,9 @@ namespace ArcMap10Connect.ConnectAddIn
     /// </summary>
     internal class GeoTifImageExporter : IGeoTifImageExporter
     {
-        #region GeoTifImageExporter Properies
+        #region GeoTifImageExporter Properties
 
-        IPictometryExtension Extension { get; set; }
+        IJallenexExtension Extension { get; set; }
         string ImageDownloadLink { get; set; }
         string ImageName { get; set; }
         string ImageFileDirectory { get; set; }
@@ -39,7 +39,7 @@ namespace ArcMap10Connect.ConnectAddIn
 
         public GeoTifImageExporter()
         {
-            Extension = PictometryExtension.GetExtension();
+            Extension = JallenexExtension.GetExtension();
             ImageFileDirectory = Extension.Settings.RoamingSettingsPath;
 
             if(Directory.Exists(ImageFileDirectory) == false)
@@ -97,18 +97,18 @@ namespace ArcMap10Connect.ConnectAddIn
                 {
                     Extension.SetRightViewerStatusMessage(Resources.MaximumExportedImages);
                     // Removes the cached file so an unreadable download is not left behind.
-                    DeleteChachedGeoTifImage(ImageFilePath);
+                    DeleteCachedGeoTifImage(ImageFilePath);
                     Extension.AddImageIsWorking = false;
                     Extension.ShowProgressBar(false);
                     return;
                 }
                 Extension.SetProgressBarValue(97);
                 IRasterLayer rasterLayer = new RasterLayerClass();
-                rasterLayer.CreateFromDataset((IRasterDataset)(rasterDataset));
+                rasterLayer.CreateFromDataset(rasterDataset);
 
                 Extension.SetProgressBarValue(100);
                 
-                ArcMap.Document.FocusMap.AddLayer((ILayer)rasterLayer);
+                ArcMap.Document.FocusMap.AddLayer(rasterLayer);
                 ArcMap.Document.UpdateContents();
                 
                 Extension.AddImageIsWorking = false;
@@ -127,14 +127,14 @@ namespace ArcMap10Connect.ConnectAddIn
 
         IRasterDataset OpenRasterDataset()
         {
-            IWorkspaceFactory workspaceFactory = (IWorkspaceFactory)new RasterWorkspaceFactoryClass();
+            IWorkspaceFactory workspaceFactory = new RasterWorkspaceFactoryClass();
             // The folder is the workspace and the dataset is looked up by file name, which must
             // match the downloaded file.
             IRasterWorkspace rasterWorkspace = (IRasterWorkspace)workspaceFactory.OpenFromFile(RasterWorkspaceDirectory, 0);
             return rasterWorkspace.OpenRasterDataset(ImageName);
         }
 
-        void DeleteChachedGeoTifImage(string imageFilePath)
+        void DeleteCachedGeoTifImage(string imageFilePath)
         {
             try
             {
@@ -175,7 +175,7 @@ namespace ArcMap10Connect.ConnectAddIn
             // Raised on success, failure or cancel alike; a failed download is reported and not added.
             if (e.Error != null)
             {
-                DeleteChachedGeoTifImage(ImageFilePath);
+                DeleteCachedGeoTifImage(ImageFilePath);
                 Extension.AddImageIsWorking = false;
                 Extension.ShowProgressBar(false);
                 Interaction.MsgBox(e.Error.Message, MsgBoxStyle.OkOnly, null);
