@@ -6,6 +6,6 @@ namespace ArcMap10Connect.ConnectAddIn
     public class HttpWrapper : IHttpWrapper
 #pragma warning restore 0618
     {
-        public string Get(string url) { return (string) EasyHttp.Send(url, "", EasyHttp.HTTPMethod.GET, ""); }
+        public string Get(string url) { return EasyHttp.Send(url, "", EasyHttp.HTTPMethod.GET, ""); }
     }
 }

@@ -109,7 +109,7 @@ namespace ArcMap10Connect.ConnectAddIn
                     }
                 }
                 parser.Close();
-                var grandTotalCount = (uint)0;
+                uint grandTotalCount = 0;
                 // With no readable line the count restarts at zero rather than one, e.g. an empty
                 // file is rewritten with count 0.
                 if (currentRow != null)
@@ -159,7 +159,7 @@ namespace ArcMap10Connect.ConnectAddIn
                 }
             }
             parser.Close();
-            var grandTotalCount = (uint)0;
+            uint grandTotalCount = 0;
             if (currentRow != null)
             {
                 grandTotalCount = Convert.ToUInt32(currentRow[4]);

@@ -45,10 +45,9 @@ namespace ArcMap10Connect.ConnectAddIn
         {
             var activeView = ArcMap.Document.ActiveView;
 
-            IPoint pPoint = mapPoint;
-            if (double.IsNaN(pPoint.Z))
+            if (double.IsNaN(mapPoint.Z))
             {
-                pPoint.Z = 0D;
+                mapPoint.Z = 0D;
             }
 
             if (String.Compare(mapPoint.SpatialReference.Name, "Unknown", StringComparison.OrdinalIgnoreCase) == 0)
@@ -68,9 +67,9 @@ namespace ArcMap10Connect.ConnectAddIn
             ISpatialReferenceFactory spatialRefFact = (ISpatialReferenceFactory)Activator.CreateInstance(factoryType);
             IGeographicCoordinateSystem geogcs = spatialRefFact.CreateGeographicCoordinateSystem((int)esriSRGeoCSType.esriSRGeoCS_WGS1984);
 
-            pPoint.Project(geogcs);
+            mapPoint.Project(geogcs);
 
-            return pPoint;
+            return mapPoint;
         }
 
         /// <summary>
